@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class SplashScreen : MonoBehaviour {
+
+	public GameObject adText;
+
+	float timePrevention = 0.5f;
+
+	void Awake()
+	{
+		bool showAd = true;
+		// The key is written only on the first run, so every later run takes this branch.
+		if(PlayerPrefs.HasKey("loadedForFirstTime"))
+		{
+			showAd = false;
+		}
+		else
+		{
+			// On the first run, the start-up interstitial is disabled and any pending one is
+			// cancelled.
+			PribevoEngineAds engineAds = GameObject.Find("PribevoEngine").GetComponent<PribevoEngineAds>();
+			engineAds.showInterstitialOnStart = false;
+			engineAds.CancelPendingInterstitial();
+
+			PlayerPrefs.SetInt("loadedForFirstTime", 1);
+			PlayerPrefs.Save();
+		}
+
+		if(showAd)
+		{
+			adText.SetActive(false);
+		}
+	}
+
+	void Update()
+	{
+		timePrevention -= Time.deltaTime;
+		if(timePrevention <= 0)
+		{
+			Application.LoadLevel("MainMenu");
+		}
+	}
+}
