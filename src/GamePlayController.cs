@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using UnityStandardAssets.ImageEffects;
 
 public class GamePlayController : MonoBehaviour 
 {
@@ -91,7 +90,7 @@ public class GamePlayController : MonoBehaviour
 		Vector3 initialPositionCar;
 		// In these modes the player starts in the middle lane; otherwise the player sits to one
 		// side, opposite the single boss rival at x = 10.
-		if(this.sceneTransitionOptions.levelMode == LevelMode.MainStory || this.sceneTransitionOptions.levelMode == LevelMode.TimeTrial || this.sceneTransitionOptions.levelMode == LevelMode.Leaderboard)
+		if(this.sceneTransitionOptions.levelMode == LevelMode.Race || this.sceneTransitionOptions.levelMode == LevelMode.TimeTrial || this.sceneTransitionOptions.levelMode == LevelMode.Leaderboard)
 		{
 			initialPositionCar = new Vector3(0.0f, 0.0f, initialPositionCars);
 		}
@@ -140,7 +139,7 @@ public class GamePlayController : MonoBehaviour
 		// e.g. 0.5 between 10 and 20 gives 15.
 		playerControl.SetCarStats( Mathf.Lerp(playerControl.StatsAccelerationMin, playerControl.StatsAccelerationMax, sceneTransitionOptions.CarAcceleration), Mathf.Lerp(playerControl.StatsSpeedMin, playerControl.StatsSpeedMax, sceneTransitionOptions.CarSpeed), Mathf.Lerp(playerControl.StatsArmorMin, playerControl.StatsArmorMax, sceneTransitionOptions.CarArmor), Mathf.Lerp(playerControl.StatsNitroMin, playerControl.StatsNitroMax, sceneTransitionOptions.CarNitro) );
 
-		if(levelMode == LevelMode.MainStory)
+		if(levelMode == LevelMode.Race)
 		{
 			uiManager.distanceControl.TotalAIPlayers = 4;
 			SpawnAICars(4);
@@ -291,7 +290,7 @@ public class GamePlayController : MonoBehaviour
 		}
 		
 		// Setup AI Cars inactive if any
-		if(sceneTransitionOptions.levelMode == LevelMode.MainStory || sceneTransitionOptions.levelMode == LevelMode.Boss)
+		if(sceneTransitionOptions.levelMode == LevelMode.Race || sceneTransitionOptions.levelMode == LevelMode.Boss)
 		{
 			for(int i = 0 ; i < aiObject.Length; i++)
 			{
@@ -589,7 +588,7 @@ public class GamePlayController : MonoBehaviour
 			initialPosition += new Vector3(0.0f, 0.0f, UnityEngine.Random.Range(-3.0f, 3.0f));
 			
 			string newCarResourceName = string.Empty;
-			if(sceneTransitionOptions.levelMode == LevelMode.MainStory || sceneTransitionOptions.levelMode == LevelMode.Boss)
+			if(sceneTransitionOptions.levelMode == LevelMode.Race || sceneTransitionOptions.levelMode == LevelMode.Boss)
 			{
 				// Story and boss rivals take their model from column 0 and their colour from
 				// column 1 of CarModelColor for the same rival index.
@@ -622,7 +621,7 @@ public class GamePlayController : MonoBehaviour
 			aiObject[i].name = "ObjectAI_" + i.ToString();
 
 			// do cars setup
-			if(sceneTransitionOptions.levelMode == LevelMode.MainStory || sceneTransitionOptions.levelMode == LevelMode.Boss)
+			if(sceneTransitionOptions.levelMode == LevelMode.Race || sceneTransitionOptions.levelMode == LevelMode.Boss)
 			{
 				Renderer c = aiObject[i].transform.Find("Bodywork").Find("Body").GetComponent<Renderer>();
 				// Using material rather than sharedMaterial gives each rival its own copy, so

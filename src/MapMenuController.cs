@@ -49,7 +49,7 @@ public class MapMenuController : MonoBehaviour
 		playerMoneyText = GameObject.Find ("PlayerMoneyText").GetComponent<Text>();
 		playerStarsText = GameObject.Find ("PlayerStarsText").GetComponent<Text>();
 		
-		pribevoEngine.ShowBanner (Position.Top);
+		pribevoEngine.ShowBanner (0);
 	}
 
 	void Start()
@@ -332,7 +332,7 @@ public class MapMenuController : MonoBehaviour
 		sceneTransitionOptions.levelDifficulty = _levelObject.levelDifficulty;
 		sceneTransitionOptions.CarEnemyNitroDelay = _levelObject.enemyCarNitroDelay;
 		
-		if(_levelObject.levelMode == LevelMode.Normal || _levelObject.levelMode == LevelMode.TimeTrial)
+		if(_levelObject.levelMode == LevelMode.Race || _levelObject.levelMode == LevelMode.TimeTrial)
 		{
 			// The two smaller rewards are fixed percentages of levelReward, and the first-place
 			// reward takes what is left, so the three always add up to levelReward. Example: 1000
@@ -387,11 +387,11 @@ public class MapMenuController : MonoBehaviour
 			
 		sceneTransitionOptions.AiDifficulty = _levelObject.enemyCarDifficulty;
 		
-		if(_levelObject.levelMode == LevelMode.Normal || _levelObject.levelMode == LevelMode.Boss)
+		if(_levelObject.levelMode == LevelMode.Race || _levelObject.levelMode == LevelMode.Boss)
 		{
 			int opponentCarsLength = 0;
 			
-			if(_levelObject.levelMode == LevelMode.Normal)
+			if(_levelObject.levelMode == LevelMode.Race)
 			{
 				opponentCarsLength = 4;
 			}

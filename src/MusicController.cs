@@ -171,5 +171,6 @@ public class MusicController : MonoBehaviour {
 	}
 
 	private void ShowSoundtrack() {
+		(Instantiate (Resources.Load ("SoundtrackBox")) as GameObject).GetComponent<SoundtrackBox> ().FeedData (authorTracks [audioPlaylist [playlistIndex]], nameTracks [audioPlaylist [playlistIndex]]);
 	}
 }

@@ -52,19 +52,19 @@ public class RaceFlaresDistanceTraffic : MonoBehaviour
 		// Levels drop from night to cloudy to day. The read happens in Start so that
 		// gameplayController has already been found in Awake.
 		switch (gameplayController.SceneTransitionScript.levelDayTime){
-		case SceneTransitionOptions.LevelDayTime.Day:
+		case LevelDayTime.Day:
 			flareFront = 0.15f;
 			flareOff = 0.2f;
 			flareOn = 0.3f;
 			flareTurn = 0.1f;
 			break;
-		case SceneTransitionOptions.LevelDayTime.Cloudy:
+		case LevelDayTime.Cloudy:
 			flareFront = 0.18f;
 			flareOff = 0.25f;
 			flareOn = 0.35f;
 			flareTurn = 0.125f;
 			break;
-		case SceneTransitionOptions.LevelDayTime.Night:
+		case LevelDayTime.Night:
 			flareFront = 0.2f;
 			flareOff = 0.3f;
 			flareOn = 0.4f;

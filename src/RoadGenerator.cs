@@ -37,143 +37,143 @@ public class RoadGenerator : MonoBehaviour
 			GameObject themeObject;
 
 			switch (sceneTransitionOptions.levelTheme [i]) {
-			case SceneTransitionOptions.LevelTheme.Bridge:
+			case LevelTheme.Bridge:
 				themeObject = Resources.Load ("Scenarios/Decoration_Bridge") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Bridge_Desert:
+			case LevelTheme.Bridge_Desert:
 				themeObject = Resources.Load ("Scenarios/Decoration_Bridge_Desert") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Tunnel:
+			case LevelTheme.Tunnel:
 				themeObject = Resources.Load ("Scenarios/Decoration_Tunnel") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.City_0:
-				if (sceneTransitionOptions.levelDayTime == SceneTransitionOptions.LevelDayTime.Day) {
+			case LevelTheme.City_0:
+				if (sceneTransitionOptions.levelDayTime == LevelDayTime.Day) {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_0") as GameObject;
 				} else {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_Night_0") as GameObject;
 				}
 				break;
-			case SceneTransitionOptions.LevelTheme.City_1:
-				if (sceneTransitionOptions.levelDayTime == SceneTransitionOptions.LevelDayTime.Day) {
+			case LevelTheme.City_1:
+				if (sceneTransitionOptions.levelDayTime == LevelDayTime.Day) {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_1") as GameObject;
 				} else {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_Night_1") as GameObject;
 				}
 				break;
-			case SceneTransitionOptions.LevelTheme.City_2:
-				if (sceneTransitionOptions.levelDayTime == SceneTransitionOptions.LevelDayTime.Day) {
+			case LevelTheme.City_2:
+				if (sceneTransitionOptions.levelDayTime == LevelDayTime.Day) {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_2") as GameObject;
 				} else {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_Night_2") as GameObject;
 				}
 				break;
-			case SceneTransitionOptions.LevelTheme.City_3:
-				if (sceneTransitionOptions.levelDayTime == SceneTransitionOptions.LevelDayTime.Day) {
+			case LevelTheme.City_3:
+				if (sceneTransitionOptions.levelDayTime == LevelDayTime.Day) {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_3") as GameObject;
 				} else {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_Night_3") as GameObject;
 				}
 				break;
-			case SceneTransitionOptions.LevelTheme.City_4:
-				if (sceneTransitionOptions.levelDayTime == SceneTransitionOptions.LevelDayTime.Day) {
+			case LevelTheme.City_4:
+				if (sceneTransitionOptions.levelDayTime == LevelDayTime.Day) {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_4") as GameObject;
 				} else {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_Night_4") as GameObject;
 				}
 				break;
-			case SceneTransitionOptions.LevelTheme.City_0_I:
-				if (sceneTransitionOptions.levelDayTime == SceneTransitionOptions.LevelDayTime.Day) {
+			case LevelTheme.City_0_I:
+				if (sceneTransitionOptions.levelDayTime == LevelDayTime.Day) {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_0_Inverted") as GameObject;
 				} else {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_Night_0_Inverted") as GameObject;
 				}
 				break;
-			case SceneTransitionOptions.LevelTheme.City_1_I:
-				if (sceneTransitionOptions.levelDayTime == SceneTransitionOptions.LevelDayTime.Day) {
+			case LevelTheme.City_1_I:
+				if (sceneTransitionOptions.levelDayTime == LevelDayTime.Day) {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_1_Inverted") as GameObject;
 				} else {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_Night_1_Inverted") as GameObject;
 				}
 				break;
-			case SceneTransitionOptions.LevelTheme.City_2_I:
-				if (sceneTransitionOptions.levelDayTime == SceneTransitionOptions.LevelDayTime.Day) {
+			case LevelTheme.City_2_I:
+				if (sceneTransitionOptions.levelDayTime == LevelDayTime.Day) {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_2_Inverted") as GameObject;
 				} else {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_Night_2_Inverted") as GameObject;
 				}
 				break;
-			case SceneTransitionOptions.LevelTheme.City_3_I:
-				if (sceneTransitionOptions.levelDayTime == SceneTransitionOptions.LevelDayTime.Day) {
+			case LevelTheme.City_3_I:
+				if (sceneTransitionOptions.levelDayTime == LevelDayTime.Day) {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_3_Inverted") as GameObject;
 				} else {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_Night_3_Inverted") as GameObject;
 				}
 				break;
-			case SceneTransitionOptions.LevelTheme.City_4_I:
-				if (sceneTransitionOptions.levelDayTime == SceneTransitionOptions.LevelDayTime.Day) {
+			case LevelTheme.City_4_I:
+				if (sceneTransitionOptions.levelDayTime == LevelDayTime.Day) {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_4_Inverted") as GameObject;
 				} else {
 					themeObject = Resources.Load ("Scenarios/Decoration_City_Night_4_Inverted") as GameObject;
 				}
 				break;
-			case SceneTransitionOptions.LevelTheme.Country_0:
+			case LevelTheme.Country_0:
 				themeObject = Resources.Load ("Scenarios/Decoration_Country_0") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Country_1:
+			case LevelTheme.Country_1:
 				themeObject = Resources.Load ("Scenarios/Decoration_Country_1") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Country_2:
+			case LevelTheme.Country_2:
 				themeObject = Resources.Load ("Scenarios/Decoration_Country_2") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Country_3:
+			case LevelTheme.Country_3:
 				themeObject = Resources.Load ("Scenarios/Decoration_Country_3") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Country_4:
+			case LevelTheme.Country_4:
 				themeObject = Resources.Load ("Scenarios/Decoration_Country_4") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Country_0_I:
+			case LevelTheme.Country_0_I:
 				themeObject = Resources.Load ("Scenarios/Decoration_Country_0_Inverted") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Country_1_I:
+			case LevelTheme.Country_1_I:
 				themeObject = Resources.Load ("Scenarios/Decoration_Country_1_Inverted") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Country_2_I:
+			case LevelTheme.Country_2_I:
 				themeObject = Resources.Load ("Scenarios/Decoration_Country_2_Inverted") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Country_3_I:
+			case LevelTheme.Country_3_I:
 				themeObject = Resources.Load ("Scenarios/Decoration_Country_3_Inverted") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Country_4_I:
+			case LevelTheme.Country_4_I:
 				themeObject = Resources.Load ("Scenarios/Decoration_Country_4_Inverted") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Desert_0:
+			case LevelTheme.Desert_0:
 				themeObject = Resources.Load ("Scenarios/Decoration_Desert_0") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Desert_1:
+			case LevelTheme.Desert_1:
 				themeObject = Resources.Load ("Scenarios/Decoration_Desert_1") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Desert_2:
+			case LevelTheme.Desert_2:
 				themeObject = Resources.Load ("Scenarios/Decoration_Desert_2") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Desert_3:
+			case LevelTheme.Desert_3:
 				themeObject = Resources.Load ("Scenarios/Decoration_Desert_3") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Desert_4:
+			case LevelTheme.Desert_4:
 				themeObject = Resources.Load ("Scenarios/Decoration_Desert_4") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Desert_0_I:
+			case LevelTheme.Desert_0_I:
 				themeObject = Resources.Load ("Scenarios/Decoration_Desert_0_Inverted") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Desert_1_I:
+			case LevelTheme.Desert_1_I:
 				themeObject = Resources.Load ("Scenarios/Decoration_Desert_1_Inverted") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Desert_2_I:
+			case LevelTheme.Desert_2_I:
 				themeObject = Resources.Load ("Scenarios/Decoration_Desert_2_Inverted") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Desert_3_I:
+			case LevelTheme.Desert_3_I:
 				themeObject = Resources.Load ("Scenarios/Decoration_Desert_3_Inverted") as GameObject;
 				break;
-			case SceneTransitionOptions.LevelTheme.Desert_4_I:
+			case LevelTheme.Desert_4_I:
 				themeObject = Resources.Load ("Scenarios/Decoration_Desert_4_Inverted") as GameObject;
 				break;
 			default:

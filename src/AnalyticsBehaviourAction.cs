@@ -1,0 +1,9 @@
+/// <summary>
+/// Actions of BehaviourInteraction analytics events.
+/// </summary>
+public enum AnalyticsBehaviourAction {
+	General,
+	GameStatistics,
+	OfferWall,
+	RateWindow
+}

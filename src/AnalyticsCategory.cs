@@ -1,0 +1,10 @@
+/// <summary>
+/// Event categories sent to analytics.
+/// </summary>
+public enum AnalyticsCategory {
+	InterstitialImpression,
+	InterstitialClick,
+	VideoRewardImpression,
+	VideoRewardCompleted,
+	BehaviourInteraction
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Banner ad networks.
+/// </summary>
+public enum BannerProvider {
+	Admob,
+	FbAudienceNetwork
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Weather of a level, as WeatherController shows it.
+/// </summary>
+public enum LevelWeather {
+	Clear,
+	Rain
+}
