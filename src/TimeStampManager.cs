@@ -48,7 +48,6 @@ public static class TimeStampManager {
 			PlayerFuel--;
 		}
 		SaveStatus();
-		NotificationManager.SetReminderNotifications();
 	}
 
 	public static bool CheckTimeGift() {
@@ -74,7 +73,6 @@ public static class TimeStampManager {
 		giftStamp = DateTime.UtcNow;
 		SaveStatus();
 		PlayerPrefsManager.ReceivedMoney();
-		NotificationManager.SetReminderNotifications();
 	}
 
 	/// <summary>

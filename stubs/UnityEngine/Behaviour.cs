@@ -13,7 +13,5 @@ namespace UnityEngine {
 				if (mb != null && mb.awoken && !destroyed && go.activeInHierarchy) Engine.SetEnabledState(mb, value);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabledFlag && go.activeInHierarchy; } }
 	}
 }

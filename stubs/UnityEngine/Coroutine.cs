@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Coroutine and yield instructions (WaitForSeconds, WaitForEndOfFrame).
+// Stand-in for the Unity engine's Coroutine and yield instructions (WaitForSeconds).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,10 +13,8 @@ namespace UnityEngine {
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	/// <summary>Waits until the end of the current frame.</summary>
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	/// <summary>A running coroutine: a stack of iterators (a yielded IEnumerator runs inside it) and what it waits for.</summary>
+	/// <summary>A running coroutine: a stack of iterators (a yielded IEnumerator runs inside it) and what it waits for.
+	/// A yielded WWW holds the frame until its download is done, so simulated runs do not depend on the network's speed.</summary>
 	public sealed class Coroutine : YieldInstruction {
 		internal readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -27,21 +25,18 @@ namespace UnityEngine {
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
-		internal bool Runs(IEnumerator routine) { return stack.Contains(routine); }
-
-		/// <summary>Whether the coroutine may resume now (endOfFrame: the end-of-frame pass).</summary>
-		internal bool Ready(bool endOfFrame) {
-			if (waiting is WaitForEndOfFrame) return endOfFrame;
-			if (endOfFrame || frame == Time.frameCount) return false;
+		/// <summary>Whether the coroutine may resume now (not in the frame it last ran).</summary>
+		internal bool Ready() {
+			if (frame == Time.frames) return false;
 			if (waiting is WaitForSeconds) return Time.time >= until;
-			if (waiting is WWW) return ((WWW)waiting).isDone;
+			if (waiting is WWW) { ((WWW)waiting).WaitDone(); return true; }
 			if (waiting is Coroutine) return ((Coroutine)waiting).done;
 			return true;
 		}
 
 		/// <summary>Runs the routine to its next yield.</summary>
 		internal void MoveNext() {
-			frame = Time.frameCount;
+			frame = Time.frames;
 			waiting = null;
 			try {
 				while (stack.Count > 0) {

@@ -27,6 +27,13 @@
 //   Engine.Click(string buttonName)      invokes the onClick of the Button on that active object when it is enabled and
 //                                        interactable; false otherwise (or when there is no such button).
 //   Engine.Pause(bool paused)            sends OnApplicationPause(paused) to every script.
+//
+// Other calls for the host: Random.InitState(seed); LayerMask.NameToLayer(name) gives each new layer name its own
+// layer (8 up) for GameObject.layer; assets are made with new Material(name), new Texture2D(w, h), new Cubemap(),
+// new Sprite(), new AudioClip(name, lengthSeconds) (a music track stops playing after its length);
+// Handheld.Vibrations counts Handheld.Vibrate calls. AddComponent of a UnityEngine.UI type gives the object a
+// RectTransform. Rigidbody.useGravity is true by default, as in the engine: bodies that must stay level need it off
+// or FreezePositionY. A script's exception is printed and the frame goes on, as in the engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,8 +72,12 @@ namespace UnityEngine {
 			pendingDestroys.Clear(); invokes.Clear(); coroutines.Clear(); OpenedURLs.Clear();
 			building = 0; pendingLevel = null; SceneBuilder = null; HasQuit = false; MakingPrefabs = false;
 			Application.loadedLevel = null;
-			Time.Reset(); Input.Reset(); RenderSettings.Reset(); Handheld.Vibrations = 0; Screen.sleepTimeout = 0; Random.Reset(); Physics.Reset(); LayerMask.Reset();
-			PlayerPrefs.ResetCache(); Resources.registry.Clear(); Social.Active = null;
+			Application.targetFrameRate = 30;
+			Screen.sleepTimeout = 0;
+			Handheld.Vibrations = 0;
+			Social.Active = null;
+			Resources.registry.Clear();
+			Time.Reset(); Input.Reset(); Random.Reset(); Physics.Reset(); LayerMask.Reset(); RenderSettings.Reset(); PlayerPrefs.ResetCache();
 		}
 
 		public static void LoadScene(string name) {
@@ -95,14 +106,12 @@ namespace UnityEngine {
 				if (i.owner == null) { invokes.Remove(i); continue; }
 				if (Time.time >= i.at) { invokes.Remove(i); Call(i.owner, i.method, null); }
 			}
-			RunCoroutines(false);
+			RunCoroutines();
 			ForEach("LateUpdate");
-			RunCoroutines(true);
-			foreach (KeyValuePair<Object, float> d in pendingDestroys.ToArray()) {
-				if (d.Value > Time.time) continue;
-				pendingDestroys.Remove(d);
-				DestroyNow(d.Key);
-			}
+			float now = Time.time;
+			List<KeyValuePair<Object, float>> due = pendingDestroys.FindAll(d => d.Value <= now);
+			pendingDestroys.RemoveAll(d => d.Value <= now);
+			foreach (KeyValuePair<Object, float> d in due) DestroyNow(d.Key);
 			if (pendingLevel != null) LoadScene(pendingLevel);
 		}
 
@@ -224,10 +233,10 @@ namespace UnityEngine {
 				if (!b.destroyed && b.started && b.enabled && b.go.activeInHierarchy) Call(b, message, null);
 		}
 
-		static void RunCoroutines(bool endOfFrame) {
+		static void RunCoroutines() {
 			foreach (Coroutine c in coroutines.ToArray()) {
 				if (c.done || c.owner == null || !c.owner.go.activeInHierarchy) { c.done = true; continue; }
-				if (c.Ready(endOfFrame)) c.MoveNext();
+				if (c.Ready()) c.MoveNext();
 			}
 			coroutines.RemoveAll(c => c.done);
 		}

@@ -24,7 +24,6 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return tr; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfFlag; } }
 		public bool activeInHierarchy { get { return activeSelfFlag && ((object)tr.parentTransform == null || tr.parentTransform.go.activeInHierarchy); } }
 		public bool CompareTag(string t) { return tag == t; }
@@ -68,29 +67,6 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T>() { foreach (Component c in components) if (c is T) return (T)(object)c; return default(T); }
-		public Component GetComponent(Type type) { foreach (Component c in components) if (type.IsInstanceOfType(c)) return c; return null; }
-		public Component GetComponent(string type) { foreach (Component c in components) if (c.GetType().Name == type) return c; return null; }
-		public T[] GetComponents<T>() { List<T> l = new List<T>(); foreach (Component c in components) if (c is T) l.Add((T)(object)c); return l.ToArray(); }
-
-		public T GetComponentInChildren<T>() {
-			if (!activeInHierarchy) return default(T);
-			T t = GetComponent<T>();
-			if (t != null) return t;
-			foreach (Transform ch in tr.children) { t = ch.go.GetComponentInChildren<T>(); if (t != null) return t; }
-			return default(T);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
-			List<T> l = new List<T>();
-			CollectInChildren(l, includeInactive);
-			return l.ToArray();
-		}
-
-		void CollectInChildren<T>(List<T> l, bool includeInactive) {
-			if (!includeInactive && !activeInHierarchy) return;
-			foreach (Component c in components) if (c is T) l.Add((T)(object)c);
-			foreach (Transform ch in tr.children) ch.go.CollectInChildren(l, includeInactive);
-		}
 
 		/// <summary>The first active scene object with that name, or the object at a path "a/b" from a root.</summary>
 		public static GameObject Find(string name) {

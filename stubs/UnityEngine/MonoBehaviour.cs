@@ -18,10 +18,6 @@ namespace UnityEngine {
 			return c;
 		}
 
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.Runs(routine)) c.done = true; }
-		public void StopAllCoroutines() { foreach (Coroutine c in Engine.coroutines) if (c.owner == this) c.done = true; }
-
 		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -38,11 +38,11 @@ namespace UnityEngine {
 		public static int GetInt(string key, int defaultValue = 0) { int v; return S.ints.TryGetValue(key, out v) ? v : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { float v; return S.floats.TryGetValue(key, out v) ? v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { string v; return S.strings.TryGetValue(key, out v) ? v : defaultValue; }
-		public static void SetInt(string key, int value) { DeleteKey(key); S.ints[key] = value; }
-		public static void SetFloat(string key, float value) { DeleteKey(key); S.floats[key] = value; }
-		public static void SetString(string key, string value) { DeleteKey(key); S.strings[key] = value; }
+		public static void SetInt(string key, int value) { Remove(key); S.ints[key] = value; }
+		public static void SetFloat(string key, float value) { Remove(key); S.floats[key] = value; }
+		public static void SetString(string key, string value) { Remove(key); S.strings[key] = value; }
 		public static bool HasKey(string key) { return S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key); }
-		public static void DeleteKey(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
+		static void Remove(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
 		public static void DeleteAll() { store = new Store(); }
 
 		public static void Save() {

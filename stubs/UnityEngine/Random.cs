@@ -9,7 +9,6 @@ namespace UnityEngine {
 
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)(rng.Next(0x1000001) / (double)0x1000000 * (max - min)); }
-		public static float value { get { return (float)rng.NextDouble(); } }
 
 		internal static void Reset() { rng = new System.Random(); }
 	}

@@ -7,7 +7,6 @@ namespace UnityEngine {
 		[System.NonSerialized] bool ownCopies;
 
 		public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { shared = new[] { value }; ownCopies = false; } }
-		public Material[] sharedMaterials { get { return (Material[])shared.Clone(); } set { shared = (Material[])value.Clone(); ownCopies = false; } }
 
 		public Material material { get { return materials.Length > 0 ? materials[0] : null; } }
 

@@ -10,6 +10,5 @@ namespace UnityEngine {
 	/// <summary>Values for Screen.sleepTimeout.</summary>
 	public static class SleepTimeout {
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine {
 		public static float realtimeSinceStartup { get { return realTime; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static int frameCount { get { return frames; } }
 
 		internal static void Reset() {
 			scaledTime = realTime = scaledDelta = fixedTime = 0f;

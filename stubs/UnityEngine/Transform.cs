@@ -4,9 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	/// <summary>Spaces for Rotate and Translate.</summary>
-	public enum Space { World, Self }
-
 	/// <summary>Local pose relative to the parent; world values are worked out through the parents.</summary>
 	public class Transform : Component, IEnumerable {
 		internal Vector3 localPositionValue;
@@ -21,7 +18,6 @@ namespace UnityEngine {
 		public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; version++; } }
 		public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = value; version++; } }
 		public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; version++; } }
-		public Vector3 localEulerAngles { get { return localRotationValue.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position {
 			get { return (object)parentTransform == null ? localPositionValue : parentTransform.TransformPoint(localPositionValue); }
@@ -34,7 +30,7 @@ namespace UnityEngine {
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { return (object)parentTransform == null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue); } }
+		internal Vector3 lossyScale { get { return (object)parentTransform == null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		/// <summary>Setting it turns the object the shortest way so that its x axis points along the value.</summary>
 		public Vector3 right {
@@ -48,12 +44,12 @@ namespace UnityEngine {
 		}
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public Vector3 TransformPoint(Vector3 p) {
+		internal Vector3 TransformPoint(Vector3 p) {
 			Vector3 inParent = localPositionValue + localRotationValue * Vector3.Scale(localScaleValue, p);
 			return (object)parentTransform == null ? inParent : parentTransform.TransformPoint(inParent);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 p) {
+		internal Vector3 InverseTransformPoint(Vector3 p) {
 			Vector3 inParent = (object)parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
 			Vector3 v = Quaternion.Inverse(localRotationValue) * (inParent - localPositionValue);
 			return new Vector3(Div(v.x, localScaleValue.x), Div(v.y, localScaleValue.y), Div(v.z, localScaleValue.z));
@@ -66,8 +62,6 @@ namespace UnityEngine {
 
 		/// <summary>Setting the parent keeps the world pose.</summary>
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
@@ -106,14 +100,9 @@ namespace UnityEngine {
 
 		// ---- movement ----
 
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-
-		public void Rotate(Vector3 eulers, Space relativeTo) {
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) localRotation = localRotationValue * q;
-			else rotation = q * rotation;
-		}
+		/// <summary>Turns by Euler angles about the object's own axes.</summary>
+		public void Rotate(Vector3 eulers) { localRotation = localRotationValue * Quaternion.Euler(eulers); }
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle) {
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -121,10 +110,7 @@ namespace UnityEngine {
 			rotation = q * rotation;
 		}
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-		public void Translate(Vector3 translation, Space relativeTo) {
-			position += relativeTo == Space.Self ? rotation * translation : translation;
-		}
+		/// <summary>Moves along the object's own axes.</summary>
+		public void Translate(Vector3 translation) { position += rotation * translation; }
 	}
 }

@@ -24,9 +24,11 @@ namespace UnityEngine {
 			});
 		}
 
+		internal void WaitDone() { task.Wait(); }
+
 		public bool isDone { get { return task.IsCompleted; } }
-		public string error { get { task.Wait(); return failure; } }
-		public byte[] bytes { get { task.Wait(); return data ?? new byte[0]; } }
+		public string error { get { WaitDone(); return failure; } }
+		public byte[] bytes { get { WaitDone(); return data ?? new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
 		/// <summary>An image of the size given in the PNG or JPEG header of the bytes (8x8 when neither, as the engine's error image).</summary>
