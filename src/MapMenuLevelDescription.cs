@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The map's panel for the selected level: its mode, rewards, target times and difficulty from
-/// SceneTransitionOptions. While the level is locked it shows the stars needed instead of the
+/// SceneTransitionOptions, and the rivals' cars with their top speed. While the level is locked it shows the stars needed instead of the
 /// play button.
 /// </summary>
 public class MapMenuLevelDescription : MonoBehaviour {
@@ -15,6 +15,7 @@ public class MapMenuLevelDescription : MonoBehaviour {
 	public Text textReward;
 	public Text textTime;
 	public Text textDifficulty;
+	public Text textRivals;
 	public Text textStarsLocked;
 	public GameObject panelLocked;
 	public GameObject buttonPlay;
@@ -32,11 +33,13 @@ public class MapMenuLevelDescription : MonoBehaviour {
 		textReward.text = string.Empty;
 		textTime.text = string.Empty;
 		textDifficulty.text = difficultyNames[(int)sceneTransitionOptions.levelDifficulty];
+		textRivals.text = string.Empty;
 
 		switch (sceneTransitionOptions.levelMode) {
 		case LevelMode.Race:
 			textMode.text = "Race";
 			textReward.text = RewardsText(reward);
+			textRivals.text = RivalsText(4);
 			break;
 		case LevelMode.TimeTrial:
 			textMode.text = "Time Trial";
@@ -46,6 +49,7 @@ public class MapMenuLevelDescription : MonoBehaviour {
 		case LevelMode.Boss:
 			textMode.text = "Boss";
 			textReward.text = "$" + reward[0].ToString("###,###,##0");
+			textRivals.text = RivalsText(1);
 			break;
 		case LevelMode.Leaderboard:
 			textMode.text = "Leaderboard";
@@ -64,6 +68,16 @@ public class MapMenuLevelDescription : MonoBehaviour {
 		return "1st $" + (_reward[0] + _reward[1] + _reward[2]).ToString("###,###,##0")
 			+ "  2nd $" + (_reward[1] + _reward[2]).ToString("###,###,##0")
 			+ "  3rd $" + _reward[2].ToString("###,###,##0");
+	}
+
+	// A race has four rivals and a boss race one, as MapMenuController.SelectLevel sets their stats.
+	private string RivalsText(int _count) {
+		string text = "Rivals:";
+		for (int i = 0; i < _count; i++) {
+			text += (i > 0 ? "," : string.Empty) + " " + StatsCars.carName[sceneTransitionOptions.CarModelColor[i, 0]]
+				+ " (speed " + (sceneTransitionOptions.CarEnemySpeed[i] * 100f).ToString("0") + ")";
+		}
+		return text;
 	}
 
 	private string TimeText(int _seconds) {
