@@ -51,7 +51,7 @@ public class GarageInputScript : MonoBehaviour {
 
 		// The back key is ignored while an options or default dialog is open or a reward video is
 		// pending, so one press never stacks a dialog over another or leaves the garage mid-video.
-		if ( !OptionsMenuController.IsOpen && !CanvasDialogDefault.IsOpen && !waitingVideoReward ) {
+		if ( !OptionsMenuController.IsOpen && !CanvasDialogDefault.IsOpen && !waitingVideoReward && !pribevoEngine.CheckWindowsOpen() ) {
 			if ( Input.GetKeyDown(KeyCode.Escape) ) {
 				if ( GarageScript.IsMainMenu ) {
 					Instantiate(prefabDialogQuit);

@@ -150,6 +150,12 @@ public class GarageScript : MonoBehaviour
         StatsCars.SetCarAvailable(0, true);
         StatsCars.SetCarBought(0, true);
 
+        // Read before InitializeScript, which may change the flag. False means this is the first
+        // load, so the scene opens on the main menu. True means the player came back, so the
+        // camera starts on the car.
+        bool alreadyLoaded = PlayerPrefsManager.AlreadyLoaded;
+        PlayerPrefsManager.InitializeScript();
+
         // Loops over carName but writes carLocks, which has only 5 slots by default. The inspector
         // array must be at least as long as carName.
         for(int i = 0; i < StatsCars.carName.Length; ++i){
@@ -160,12 +166,6 @@ public class GarageScript : MonoBehaviour
                 carLocks[i].SetActive(true);
             }
         }
-
-        // Read before InitializeScript, which may change the flag. False means this is the first
-        // load, so the scene opens on the main menu. True means the player came back, so the
-        // camera starts on the car.
-        bool alreadyLoaded = PlayerPrefsManager.AlreadyLoaded;
-        PlayerPrefsManager.InitializeScript();
 
         carSelected = PlayerPrefsManager.PlayerCarIndex;
 
@@ -210,6 +210,7 @@ public class GarageScript : MonoBehaviour
                 buttonBuyPrice.text = StatsCars.carPrice[carSelected].ToString("###,###,##0");
             }
             else{
+                buttonBuy.SetActive(false);
                 buttonFacebookUnlock.SetActive(true);
             }
 

@@ -225,6 +225,7 @@ public class PaintObjectScript : MonoBehaviour
 				carMaterials[garageScript.CarSelected].SetColor("_Color", carColorMain[_buttonSelected]);
 				carMaterials[garageScript.CarSelected].SetColor("_ReflectColor", carColorReflection[_buttonSelected]);
 				StatsCars.PlayerCarColor[garageScript.CarSelected] = _buttonSelected;
+				PlayerPrefsManager.BoughtSomething();
 			}
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -22,11 +23,21 @@ public static class GameRun {
 
 	/// <summary>Runs the built host with these commands typed in; returns all it printed.</summary>
 	public static string Play(string dataFolder, params string[] commands) {
+		return Play(dataFolder, null, commands);
+	}
+
+	/// <summary>As Play, with these settings (environment variables) for the game's process.</summary>
+	public static string Play(string dataFolder, IDictionary<string, string> environment, params string[] commands) {
 		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "example.dll") + "\"");
 		start.RedirectStandardInput = true;
 		start.RedirectStandardOutput = true;
 		start.RedirectStandardError = true;
 		start.Environment["GAME_DATA"] = dataFolder;
+		if (environment != null) {
+			foreach (KeyValuePair<string, string> setting in environment) {
+				start.Environment[setting.Key] = setting.Value;
+			}
+		}
 		using (Process process = Process.Start(start)) {
 			StringBuilder errors = new StringBuilder();
 			process.ErrorDataReceived += (sender, e) => errors.AppendLine(e.Data);

@@ -87,6 +87,8 @@ namespace UnityEngine {
 			building++;
 			try { if (SceneBuilder != null) SceneBuilder(name); } finally { building--; }
 			foreach (GameObject g in objects.ToArray()) if (!g.destroyed && (object)g.tr.parentTransform == null) Wake(g);
+			// What the new scene's Awakes destroyed goes before its first frame, so it never starts.
+			foreach (KeyValuePair<Object, float> d in pendingDestroys.FindAll(p => p.Value <= Time.time)) { pendingDestroys.Remove(d); DestroyNow(d.Key); }
 		}
 
 		public static void Step() {
