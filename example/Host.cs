@@ -11,6 +11,9 @@ public static class Host {
 
 	public static readonly Vector2 ScreenCentre = new Vector2(640f, 360f);
 
+	/// <summary>The race controls' press and release, by button name, registered by the scene builder.</summary>
+	public static readonly Dictionary<string, (Action down, Action up)> Controls = new Dictionary<string, (Action down, Action up)>();
+
 	public static void Start() {
 		Engine.Reset();
 		string seed = Environment.GetEnvironmentVariable("GAME_SEED");
@@ -31,6 +34,17 @@ public static class Host {
 			case "press":
 				if (!Engine.Click(argument)) {
 					Console.WriteLine("no button " + argument + " to press");
+				}
+				break;
+			case "hold":
+			case "release":
+				(Action down, Action up) control;
+				if (GameObject.Find(argument) == null || !Controls.TryGetValue(argument, out control)) {
+					Console.WriteLine("no control " + argument + " to " + words[0]);
+				} else if (words[0] == "hold") {
+					control.down();
+				} else {
+					control.up();
 				}
 				break;
 			case "tap":

@@ -46,6 +46,7 @@ public static class MapMenuScene {
 
 		GameObject panel = B.Object("LevelDescription", canvas);
 		MapMenuLevelDescription description = panel.AddComponent<MapMenuLevelDescription>();
+		description.textLevel = B.Text("LevelText", panel);
 		description.textMode = B.Text("ModeText", panel);
 		description.textReward = B.Text("RewardText", panel);
 		description.textTime = B.Text("TimeText", panel);
@@ -53,6 +54,7 @@ public static class MapMenuScene {
 		description.textRivals = B.Text("RivalsText", panel);
 		description.panelLocked = B.Object("PanelLocked", panel);
 		description.textStarsLocked = B.Text("LockedText", description.panelLocked);
+		description.panelLocked.SetActive(false);
 		description.buttonPlay = B.Button("ButtonPlay", panel, input.ButtonPlay).gameObject;
 		B.Button("ButtonLeaderboard", panel, input.ButtonLeaderboard);
 

@@ -152,10 +152,9 @@ public class MapMenuController : MonoBehaviour
 	{
 		string timeString = string.Empty;
 		long timeLong = 0;
-		// An empty decimal separator lets "F2" print the time as whole hundredths, e.g. 83.47
+		// "F2" without its decimal separator gives the time as whole hundredths, e.g. 83.47
 		// gives "8347", which Convert.ToInt64 then parses as 8347.
 		NumberFormatInfo provider = new NumberFormatInfo();
-		provider.NumberDecimalSeparator = string.Empty;
 
 		// Leaderboard slots 0..11 map to level indices 6, 13, 19, 27, 36, 44, 54, 64, 76, 87, 99,
 		// 108; ButtonLeaderboard uses the same mapping, so change both together. A level with no
@@ -164,73 +163,73 @@ public class MapMenuController : MonoBehaviour
 			if(i == 0 && PlayerPrefsManager.LevelTime[6] > 0)
 			{
 				timeString = PlayerPrefsManager.LevelTime[6].ToString("F2", provider);
-				timeLong = Convert.ToInt64(timeString);
+				timeLong = Convert.ToInt64(timeString.Replace(provider.NumberDecimalSeparator, string.Empty));
 				pribevoEngine.SubmitScore(timeLong, i);
 			}
 			else if(i == 1 && PlayerPrefsManager.LevelTime[13] > 0)
 			{
 				timeString = PlayerPrefsManager.LevelTime[13].ToString("F2", provider);
-				timeLong = Convert.ToInt64(timeString);
+				timeLong = Convert.ToInt64(timeString.Replace(provider.NumberDecimalSeparator, string.Empty));
 				pribevoEngine.SubmitScore(timeLong, i);
 			}
 			else if(i == 2 && PlayerPrefsManager.LevelTime[19] > 0)
 			{
 				timeString = PlayerPrefsManager.LevelTime[19].ToString("F2", provider);
-				timeLong = Convert.ToInt64(timeString);
+				timeLong = Convert.ToInt64(timeString.Replace(provider.NumberDecimalSeparator, string.Empty));
 				pribevoEngine.SubmitScore(timeLong, i);
 			}
 			else if(i == 3 && PlayerPrefsManager.LevelTime[27] > 0)
 			{
 				timeString = PlayerPrefsManager.LevelTime[27].ToString("F2", provider);
-				timeLong = Convert.ToInt64(timeString);
+				timeLong = Convert.ToInt64(timeString.Replace(provider.NumberDecimalSeparator, string.Empty));
 				pribevoEngine.SubmitScore(timeLong, i);
 			}
 			else if(i == 4 && PlayerPrefsManager.LevelTime[36] > 0)
 			{
 				timeString = PlayerPrefsManager.LevelTime[36].ToString("F2", provider);
-				timeLong = Convert.ToInt64(timeString);
+				timeLong = Convert.ToInt64(timeString.Replace(provider.NumberDecimalSeparator, string.Empty));
 				pribevoEngine.SubmitScore(timeLong, i);
 			}
 			else if(i == 5 && PlayerPrefsManager.LevelTime[44] > 0)
 			{
 				timeString = PlayerPrefsManager.LevelTime[44].ToString("F2", provider);
-				timeLong = Convert.ToInt64(timeString);
+				timeLong = Convert.ToInt64(timeString.Replace(provider.NumberDecimalSeparator, string.Empty));
 				pribevoEngine.SubmitScore(timeLong, i);
 			}
 			else if(i == 6 && PlayerPrefsManager.LevelTime[54] > 0)
 			{
 				timeString = PlayerPrefsManager.LevelTime[54].ToString("F2", provider);
-				timeLong = Convert.ToInt64(timeString);
+				timeLong = Convert.ToInt64(timeString.Replace(provider.NumberDecimalSeparator, string.Empty));
 				pribevoEngine.SubmitScore(timeLong, i);
 			}
 			else if(i == 7 && PlayerPrefsManager.LevelTime[64] > 0)
 			{
 				timeString = PlayerPrefsManager.LevelTime[64].ToString("F2", provider);
-				timeLong = Convert.ToInt64(timeString);
+				timeLong = Convert.ToInt64(timeString.Replace(provider.NumberDecimalSeparator, string.Empty));
 				pribevoEngine.SubmitScore(timeLong, i);
 			}
 			else if(i == 8 && PlayerPrefsManager.LevelTime[76] > 0)
 			{
 				timeString = PlayerPrefsManager.LevelTime[76].ToString("F2", provider);
-				timeLong = Convert.ToInt64(timeString);
+				timeLong = Convert.ToInt64(timeString.Replace(provider.NumberDecimalSeparator, string.Empty));
 				pribevoEngine.SubmitScore(timeLong, i);
 			}
 			else if(i == 9 && PlayerPrefsManager.LevelTime[87] > 0)
 			{
 				timeString = PlayerPrefsManager.LevelTime[87].ToString("F2", provider);
-				timeLong = Convert.ToInt64(timeString);
+				timeLong = Convert.ToInt64(timeString.Replace(provider.NumberDecimalSeparator, string.Empty));
 				pribevoEngine.SubmitScore(timeLong, i);
 			}
 			else if(i == 10 && PlayerPrefsManager.LevelTime[99] > 0)
 			{
 				timeString = PlayerPrefsManager.LevelTime[99].ToString("F2", provider);
-				timeLong = Convert.ToInt64(timeString);
+				timeLong = Convert.ToInt64(timeString.Replace(provider.NumberDecimalSeparator, string.Empty));
 				pribevoEngine.SubmitScore(timeLong, i);
 			}
 			else if(i == 11 && PlayerPrefsManager.LevelTime[108] > 0)
 			{
 				timeString = PlayerPrefsManager.LevelTime[108].ToString("F2", provider);
-				timeLong = Convert.ToInt64(timeString);
+				timeLong = Convert.ToInt64(timeString.Replace(provider.NumberDecimalSeparator, string.Empty));
 				pribevoEngine.SubmitScore(timeLong, i);
 			}
 		}

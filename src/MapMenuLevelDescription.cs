@@ -2,15 +2,16 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The map's panel for the selected level: its mode, rewards, target times and difficulty from
-/// SceneTransitionOptions, and the rivals' cars with their top speed. While the level is locked it shows the stars needed instead of the
-/// play button.
+/// The map's panel for the selected level: its number, mode, rewards, target times, difficulty and
+/// rivals' cars with their top speed from SceneTransitionOptions. While the level is locked it shows
+/// the stars needed instead of the play button.
 /// </summary>
 public class MapMenuLevelDescription : MonoBehaviour {
 
 	public static bool IsLevelLocked;
 	public static int StarsLevelLocked;
 
+	public Text textLevel;
 	public Text textMode;
 	public Text textReward;
 	public Text textTime;
@@ -30,6 +31,7 @@ public class MapMenuLevelDescription : MonoBehaviour {
 	public void UpdateLevelDescription() {
 		int[] reward = sceneTransitionOptions.levelReward;
 		int[] time = sceneTransitionOptions.levelTime;
+		textLevel.text = "Level " + (sceneTransitionOptions.levelIndex + 1).ToString();
 		textReward.text = string.Empty;
 		textTime.text = string.Empty;
 		textDifficulty.text = difficultyNames[(int)sceneTransitionOptions.levelDifficulty];

@@ -538,12 +538,11 @@ public class UIFinalManager : MonoBehaviour
 		// we completed a Leaderboard level, send score
 		if (sceneTransitionOptions.levelMode == LevelMode.Leaderboard)
 		{
-			// With an empty decimal separator, "F2" turns 12.34 into "1234". The score is sent as
+			// "F2" without its decimal separator turns 12.34 into "1234". The score is sent as
 			// an integer in hundredths of a km.
 			System.Globalization.NumberFormatInfo nfi = new System.Globalization.NumberFormatInfo();
-			nfi.NumberDecimalSeparator = string.Empty;
 			string scoreString = uiManager.ActualDistanceLeaderboard.ToString("F2", nfi);
-			long scoreLong = Convert.ToInt64(scoreString);
+			long scoreLong = Convert.ToInt64(scoreString.Replace(nfi.NumberDecimalSeparator, string.Empty));
 
 			int leaderboardIndex = 0;
 			// Maps leaderboard level indices to leaderboard slots. Any other index submits to slot
