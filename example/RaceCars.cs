@@ -94,7 +94,9 @@ public static class RaceCars {
 		B.Object("TurboRight", bodywork).AddComponent<ParticleSystem>();
 		B.Object("SpotLight", bodywork, new Vector3(0f, 0.15f, 4f)).AddComponent<Light>();
 		GameObject engine = B.Object("EngineSfx", car);
-		engine.AddComponent<AudioSource>().loop = true;
+		AudioSource motor = engine.AddComponent<AudioSource>();
+		motor.clip = new AudioClip("engine", 2f);
+		motor.loop = true;
 		PlayerEngine sound = engine.AddComponent<PlayerEngine>();
 		sound.sfxSource = engine.AddComponent<AudioSource>();
 		sound.sfxHitSides = engine.AddComponent<AudioSource>();

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using B = Build;
 
 /// <summary>
-/// The Race scene's finished panel ("UIFinishedRace" with UIFinalManager): for now only the objects
-/// UIFinalManager and GUIManager need to run; the results work fills in the rest.
+/// The Race scene's finished panel ("UIFinishedRace" with UIFinalManager): the objects
+/// UIFinalManager and GUIManager use, with each outcome's button rows wired to GUIManager.
 /// </summary>
 public static class RaceFinishedPanel {
 
@@ -54,9 +54,18 @@ public static class RaceFinishedPanel {
 		final.panelTimeTrial_starSecondObject = Star(final.panelTimeTrial, "TrialStarSecond", 2);
 		final.panelTimeTrial_starThirdObject = Star(final.panelTimeTrial, "TrialStarThird", 1);
 
+		// The rows of each outcome: go on (home to the map), or race again for one fuel.
+		GUIManager gui = gameController.GetComponent<GUIManager>();
 		final.buttonsWon = Panel(panel, "ButtonsWon");
+		Row(final.buttonsWon, "WonContinue", "Continue", gui.ButtonPressHome);
+		Row(final.buttonsWon, "WonRestart", "Race again", gui.ButtonPressRestart);
 		final.buttonsLost = Panel(panel, "ButtonsLost");
+		Row(final.buttonsLost, "LostHome", "Map", gui.ButtonPressHome);
+		Row(final.buttonsLost, "LostRetry", "Retry", gui.ButtonPressRestart);
 		final.buttonsLeaderboard = Panel(panel, "ButtonsLeaderboard");
+		Row(final.buttonsLeaderboard, "LeaderboardHome", "Map", gui.ButtonPressHome);
+		Row(final.buttonsLeaderboard, "LeaderboardRetry", "Retry", gui.ButtonPressRestart);
+		Row(final.buttonsLeaderboard, "LeaderboardScores", "Scores", gui.ButtonPressLeaderboard);
 		final.buttonVideoForMoney = B.Button("VideoForMoney", panel, final.ButtonShowVideoReward).gameObject;
 		final.buttonVideoTextMoney = B.Text("VideoMoney", final.buttonVideoForMoney);
 		final.buttonVideoForMoney.SetActive(false);
@@ -67,6 +76,11 @@ public static class RaceFinishedPanel {
 		GameObject g = B.Object(name, parent);
 		g.SetActive(false);
 		return g;
+	}
+
+	/// <summary>A button of an outcome's row, with its caption for `show`.</summary>
+	static void Row(GameObject row, string name, string caption, System.Action onClick) {
+		B.Text(name + "Caption", B.Button(name, row, onClick).gameObject, caption);
 	}
 
 	/// <summary>A star with its StarSpriteN children, dark until lit.</summary>

@@ -10,7 +10,7 @@ using B = Build;
 /// </summary>
 public static class RaceScene {
 
-	public const float BlockLength = 2791.69f, LaneWidth = 8f;
+	public const float BlockLength = 2791.69f, LaneWidth = 6f;
 
 	public static void Build() {
 		RacePrefabs.RegisterResources();
@@ -58,7 +58,7 @@ public static class RaceScene {
 			gameplay.streetPositionsWrong[i] = B.Object("LaneWrong" + i, lanes, new Vector3(-(i + 0.5f) * LaneWidth, 0f, 0f)).transform;
 		}
 		for (int side = -1; side <= 1; side += 2) {
-			GameObject bound = B.Object(side < 0 ? "StreetBoundLeft" : "StreetBoundRight", null, new Vector3(side * (3f * LaneWidth + 5f), 0f, 0f));
+			GameObject bound = B.Object(side < 0 ? "StreetBoundLeft" : "StreetBoundRight", null, new Vector3(side * (3f * LaneWidth + 5.5f), 0f, 0f));
 			B.Box(bound, new Vector3(10f, 10f, 400000f));
 		}
 
@@ -90,7 +90,7 @@ public static class RaceScene {
 		ui.countdownText = B.Text("Countdown", gui.panelRace);
 		ui.nitroBar = B.Image("NitroBar", gui.panelRace);
 		ui.healthBar = B.Image("HealthBar", gui.panelRace);
-		ui.distanceControl = DistanceBar(gui.panelRace);
+		ui.distanceControl = DistanceBar(canvas, gui.panelRace);
 		B.Button("Pause", gui.panelRace, gui.ButtonPressPause);
 		B.Button("Camera", gui.panelRace, gui.ButtonChangeCamera);
 		controls.panelAnalogic = B.Object("TouchControls", gui.panelRace);
@@ -103,14 +103,20 @@ public static class RaceScene {
 		controls.brakeImageGyro = Control("BrakeTilt", controls.panelGyroscope, ui.BrakeDown, ui.BrakeUp);
 		controls.nitroImageGyro = Control("NitroTilt", controls.panelGyroscope, ui.NitroDown, ui.NitroUp);
 		controls.accelerationImageGyro = B.Image("AcceleratorTilt", controls.panelGyroscope);
-		string[] sprites = { "leftArrow", "rightArrow", "brake", "nitro", "acceleration" };
-		foreach (string sprite in sprites) {
-			typeof(UICarControls).GetField(sprite + "Off").SetValue(controls, new Sprite { name = sprite + "Off" });
-			typeof(UICarControls).GetField(sprite + "On").SetValue(controls, new Sprite { name = sprite + "On" });
-		}
+		controls.leftArrowOff = new Sprite { name = "LeftOff" };
+		controls.leftArrowOn = new Sprite { name = "LeftOn" };
+		controls.rightArrowOff = new Sprite { name = "RightOff" };
+		controls.rightArrowOn = new Sprite { name = "RightOn" };
+		controls.brakeOff = new Sprite { name = "BrakeOff" };
+		controls.brakeOn = new Sprite { name = "BrakeOn" };
+		controls.nitroOff = new Sprite { name = "NitroOff" };
+		controls.nitroOn = new Sprite { name = "NitroOn" };
+		controls.accelerationOff = new Sprite { name = "AccelerationOff" };
+		controls.accelerationOn = new Sprite { name = "AccelerationOn" };
 		B.Image("NitroEffect", canvas).gameObject.AddComponent<NitroEffect>();
-		B.Image("DamageEffect", canvas).color = new Color(1f, 0f, 0f);
-		canvas.transform.Find("DamageEffect").gameObject.AddComponent<DamageEffect>();
+		Image damage = B.Image("DamageEffect", canvas);
+		damage.color = new Color(1f, 0f, 0f);
+		damage.gameObject.AddComponent<DamageEffect>();
 
 		gui.panelPause = B.Object("PanelPause", canvas);
 		B.Text("PauseText", gui.panelPause, "PAUSE");
@@ -148,9 +154,12 @@ public static class RaceScene {
 		return block;
 	}
 
-	/// <summary>The distance bar: the player's and four rivals' markers, the place text and the place sprites.</summary>
-	static DistanceControl DistanceBar(GameObject panel) {
-		GameObject bar = B.Object("DistanceBar", panel);
+	/// <summary>
+	/// The distance bar with the player's and four rivals' markers, and the place text and sprites. The bar
+	/// stays out of the race panel, which the opening hides: it must start before the opening ends.
+	/// </summary>
+	static DistanceControl DistanceBar(GameObject canvas, GameObject panel) {
+		GameObject bar = B.Object("DistanceBar", canvas);
 		bar.AddComponent<RectTransform>().sizeDelta = new Vector2(400f, 20f);
 		DistanceControl distance = bar.AddComponent<DistanceControl>();
 		distance.playerRectTransform = Marker(bar, "DistancePlayer", Color.white);

@@ -506,6 +506,11 @@ public class GamePlayController : MonoBehaviour
 				else
 				{
 					// Traffic car spawn probably overlapping with other traffic cars; so delete it and continue for loop 
+					if(trafficCarBehaviourOfNewCar.isHeavyCar)
+					{
+						actualHeavyTraffic--;
+						actualHeavyIndex.Remove(carIndexToSpawn);
+					}
 					Destroy(newCar);
 				}
 			}
@@ -524,8 +529,8 @@ public class GamePlayController : MonoBehaviour
 			{
 				// Determine if its a heavy car being deleted
 				TrafficCarBehaviour tempTrafficSystem = _gameObjectToDelete.GetComponent<TrafficCarBehaviour>();
-				// The heavy count and index list are only released here, so a heavy car removed
-				// without calling DeleteCar keeps its slot taken.
+				// The heavy count and index list are released here (and for a spawn dropped on
+				// overlap), so a heavy car removed without calling DeleteCar keeps its slot taken.
 				if(tempTrafficSystem.isHeavyCar)
 				{
 					// reduce the existing heavy traffic number by 1

@@ -863,7 +863,7 @@ public class UIFinalManager : MonoBehaviour
 				}
 			}
 		}
-		else if (!buttonVideoForMoney.activeSelf && pribevoEngine.CheckVideoRewardAvailable())
+		else if (!buttonVideoForMoney.activeSelf && pribevoEngine.CheckVideoRewardAvailable() && PlayerPrefsManager.videosMoneyActual < PlayerPrefsManager.videosMoneyPerSession)
 		{
 			moneyForVideo = PlayerPrefsManager.PlayerStars * PlayerPrefsManager.videoMoneyMultiplier;
 			if (moneyForVideo < PlayerPrefsManager.videoMoneyMin)

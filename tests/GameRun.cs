@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -59,8 +61,43 @@ public static class GameRun {
 		string folder = NewDataFolder();
 		Environment.SetEnvironmentVariable("GAME_DATA", folder);
 		Engine.Reset();
+		ResetGameStatics();
 		Restart();
 		return folder;
+	}
+
+	/// <summary>The host started in this process on the save in this folder, as a new run of the game.</summary>
+	public static void StartHost(string dataFolder) {
+		Environment.SetEnvironmentVariable("GAME_DATA", dataFolder);
+		ResetGameStatics();
+		PlayerPrefsManager.AlreadyLoaded = false;
+		Host.Start();
+	}
+
+	/// <summary>Every static field of the game's classes as it was when this test process started.</summary>
+	private static readonly List<KeyValuePair<FieldInfo, object>> gameStatics = new List<KeyValuePair<FieldInfo, object>>();
+
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void SnapshotGameStatics() {
+		foreach (Type type in typeof(PlayerPrefsManager).Assembly.GetTypes()) {
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+				if (!field.IsLiteral && !field.IsInitOnly && !type.ContainsGenericParameters) {
+					gameStatics.Add(new KeyValuePair<FieldInfo, object>(field, Copy(field.GetValue(null))));
+				}
+			}
+		}
+	}
+
+	/// <summary>The game's statics back as at the process's start, as a new run of the game has them.</summary>
+	private static void ResetGameStatics() {
+		foreach (KeyValuePair<FieldInfo, object> saved in gameStatics) {
+			saved.Key.SetValue(null, Copy(saved.Value));
+		}
+	}
+
+	private static object Copy(object value) {
+		Array array = value as Array;
+		return array != null ? array.Clone() : value;
 	}
 
 	/// <summary>As after a restart of the game: the save read again from the folder.</summary>

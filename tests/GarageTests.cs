@@ -103,9 +103,7 @@ public class GarageTests {
 	/// <summary>In this process, to read the object the map gets: the host's commands on the host's scenes.</summary>
 	[Fact]
 	public void PlayHandsTheCarToTheRaceAndTheLeaderboardButtonOpensItsLevel() {
-		Environment.SetEnvironmentVariable("GAME_DATA", MainMenuTests.Saved("\"CarBo_0\": 1, \"CarBo_2\": 1, \"CarColor_0\": 0, \"CarColor_2\": 4, \"CarUpSp_2\": 2, \"PlayerCarIndex\": 2, \"MapStars_3\": 1"));
-		PlayerPrefsManager.AlreadyLoaded = false;
-		Host.Start();
+		GameRun.StartHost(MainMenuTests.Saved("\"CarBo_0\": 1, \"CarBo_2\": 1, \"CarColor_0\": 0, \"CarColor_2\": 4, \"CarUpSp_2\": 2, \"PlayerCarIndex\": 2, \"MapStars_3\": 1"));
 		foreach (string command in new string[] { "wait 0.6", "press ButtonGarage", "wait 2" }) {
 			Host.Command(command);
 		}

@@ -8,9 +8,12 @@ using Xunit;
 public class MapMenuRuleTests {
 
 	/// <summary>The map opened on this save, as from the garage (or back from a race when comingFromRace is set).</summary>
-	static MapMenuController OpenMap(string save, bool comingFromRace = false, bool comingFromWin = false) {
+	static MapMenuController OpenMap(string save, bool comingFromRace = false, bool comingFromWin = false, System.Action setUp = null) {
 		File.WriteAllText(Path.Combine(GameRun.FreshEngine(), "PlayerPrefs.json"), save);
 		GameRun.Restart();
+		if (setUp != null) {
+			setUp();
+		}
 		CanvasDialogDefault.IsOpen = ControllerMenuFirstTime.IsOpen = false;
 		MapMenuController.firstTimeAlreadyInitiated = false;
 		MapMenuController.comingFromRace = comingFromRace;
@@ -118,9 +121,10 @@ public class MapMenuRuleTests {
 	[Fact]
 	public void ReturnFromAWinMovesOnShowsTheDueAdAndTheRateOfferPaysOnce() {
 		GoogleAnalyticsV4.Events.Clear();
-		UIFinalManager.InterstitialCounter = UIFinalManager.InterstitialCounterFlag;
-		PlayerPrefsManager.pribevoOfferTurnsCheckCounter = 1;
-		OpenMap("{\"ints\":{\"PlayerLevelIndex\":1,\"TutFirstBoss\":1}}", true, true);
+		OpenMap("{\"ints\":{\"PlayerLevelIndex\":1,\"TutFirstBoss\":1}}", true, true, () => {
+			UIFinalManager.InterstitialCounter = UIFinalManager.InterstitialCounterFlag;
+			PlayerPrefsManager.pribevoOfferTurnsCheckCounter = 1;
+		});
 		Assert.Contains(GoogleAnalyticsV4.Events, e => e.StartsWith("InterstitialImpression/Win/"));
 		Assert.Equal(Level(2).transform.position.z + 5f, CameraZ());
 		Assert.Equal("Rate the game and get $500", GameObject.Find("CanvasRateForMoneyText").GetComponent<Text>().text);
