@@ -23,6 +23,18 @@ public static class GameRun {
 		return folder;
 	}
 
+	/// <summary>A new save folder as after earlier play: these ints, floats and strings ("key": value, ...).</summary>
+	public static string Saved(string ints, string floats = "", string strings = "") {
+		string folder = NewDataFolder();
+		File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), "{\"ints\":{" + ints + "},\"floats\":{" + floats + "},\"strings\":{" + strings + "}}");
+		return folder;
+	}
+
+	/// <summary>The save file the game wrote in this folder, spaces left out.</summary>
+	public static string Saves(string folder) {
+		return File.ReadAllText(Path.Combine(folder, "PlayerPrefs.json")).Replace(" ", "");
+	}
+
 	/// <summary>Runs the built host with these commands typed in; returns all it printed.</summary>
 	public static string Play(string dataFolder, params string[] commands) {
 		return Play(dataFolder, null, commands);

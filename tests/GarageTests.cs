@@ -13,7 +13,7 @@ public class GarageTests {
 	[Fact]
 	public void GarageFollowsTheSelectedCarAndStopsAtBothEnds() {
 		string[] nexts = Enumerable.Repeat("press ButtonNext", 10).ToArray();
-		string[] run = Garage(MainMenuTests.Saved("\"CarBo_0\": 1"), new string[] { "show", "press ButtonPrevious", "press ButtonNext", "wait 1.5", "show",
+		string[] run = Garage(MainMenuTests.Saved("\"CarBo_0\":1"), new string[] { "show", "press ButtonPrevious", "press ButtonNext", "wait 1.5", "show",
 			"press ButtonNext", "wait 1.5", "show" }.Concat(nexts).Concat(new string[] { "wait 1.5", "show" }).ToArray());
 		Assert.Contains("CarName: Street Kid", run[4]);
 		Assert.Contains("PlayLabel: PLAY", run[4]);
@@ -33,14 +33,14 @@ public class GarageTests {
 
 	[Fact]
 	public void BuyingACarTakesTheMoneyAndHoldsAfterARestart() {
-		string data = MainMenuTests.Saved("\"PlayerCash\": 20000");
+		string data = MainMenuTests.Saved("\"PlayerCash\":20000");
 		string[] run = Garage(data, "press ButtonNext", "press ButtonNext", "wait 1.5", "show", "press ButtonBuy", "show", "press ButtonNext", "wait 1.5", "press ButtonBuy", "show");
 		Assert.DoesNotContain("TuningFace", run[7]);
 		Assert.Contains("PlayLabel: PLAY", run[9]);
 		Assert.Contains("PlayerMoneyText: 12,000", run[9]);
 		Assert.Contains("TuningFace: tuning", run[9]);
 		Assert.Contains("DialogText: Watch a video and win $500", run[13]);
-		Assert.Contains("\"CarBo_2\": 1", MainMenuTests.Saves(data));
+		Assert.Contains("\"CarBo_2\":1", GameRun.Saves(data));
 
 		string[] restart = Garage(data, "show");
 		Assert.Contains("CarName: City Hatch", restart[4]);
@@ -51,7 +51,7 @@ public class GarageTests {
 
 	[Fact]
 	public void UpgradesShowPriceAndPreviewAndFillUpToThree() {
-		string data = MainMenuTests.Saved("\"PlayerCash\": 320, \"CarBo_0\": 1, \"CarUpSp_0\": 1");
+		string data = MainMenuTests.Saved("\"PlayerCash\":320, \"CarBo_0\":1, \"CarUpSp_0\":1");
 		string[] run = Garage(data, "tap Speed0", "show", "press ButtonBuyPart", "show", "press ButtonBuyPart", "show", "tap Speed0", "show", "tap Nitro0", "press ButtonBuyPart", "show");
 		Assert.Contains("CarPriceBuy: 150", run[5]);
 		Assert.Contains("SpeedStat: 7/30 (9)", run[5]);
@@ -62,36 +62,36 @@ public class GarageTests {
 		Assert.DoesNotContain("CarPriceBuy", run[9]);
 		Assert.DoesNotContain("CarPriceBuy", run[11]);
 		Assert.Contains("DialogText: Watch a video and win $500", run[14]);
-		Assert.Contains("\"CarUpSp_0\": 3", MainMenuTests.Saves(data));
-		Assert.Matches("\"PlayerCash\": 20[,\\s]", MainMenuTests.Saves(data));
+		Assert.Contains("\"CarUpSp_0\":3", GameRun.Saves(data));
+		Assert.Matches("\"PlayerCash\":20[,\\s]", GameRun.Saves(data));
 	}
 
 	[Fact]
 	public void PaintAppliesUnlockedColoursAndSellsLockedOnesForAHundred() {
-		string data = MainMenuTests.Saved("\"PlayerCash\": 150, \"CarBo_0\": 1");
+		string data = MainMenuTests.Saved("\"PlayerCash\":150, \"CarBo_0\":1");
 		string[] run = Garage(data, "press ButtonTuning", "wait 0.6", "show", "tap Color0_1", "show");
 		Assert.Contains("TuningFace: paint", run[6]);
 		Assert.DoesNotContain("ColorPriceBuy", run[8]);
-		Assert.Contains("\"CarColor_0\": 1", MainMenuTests.Saves(data));
+		Assert.Contains("\"CarColor_0\":1", GameRun.Saves(data));
 
 		run = Garage(data, "press ButtonTuning", "wait 0.6", "tap Color0_5", "show", "press ButtonBuyColor", "show", "tap Color0_6", "press ButtonBuyColor", "show");
 		Assert.Contains("ColorPriceBuy: 100", run[7]);
 		Assert.Contains("PlayerMoneyText: 50", run[9]);
 		Assert.DoesNotContain("ColorPriceBuy", run[9]);
 		Assert.Contains("DialogText: Watch a video and win $500", run[12]);
-		string saved = MainMenuTests.Saves(data);
-		Assert.Contains("\"CarColor_0\": 5", saved);
-		Assert.Contains("\"CarColorLocked0_5\": 0", saved);
-		Assert.Contains("\"CarColorLocked0_6\": 1", saved);
+		string saved = GameRun.Saves(data);
+		Assert.Contains("\"CarColor_0\":5", saved);
+		Assert.Contains("\"CarColorLocked0_5\":0", saved);
+		Assert.Contains("\"CarColorLocked0_6\":1", saved);
 	}
 
 	[Fact]
 	public void FacebookInviteOfTwoFriendsUnlocksCarOne() {
 		string data = GameRun.NewDataFolder();
 		GameRun.Play(data, "wait 0.6", "friends 2", "press ButtonShareFacebook");
-		Assert.Contains("\"CarBo_1\": 1", MainMenuTests.Saves(data));
+		Assert.Contains("\"CarBo_1\":1", GameRun.Saves(data));
 
-		string[] run = Garage(MainMenuTests.Saved("\"PlayerCarIndex\": 1"), "show", "press ButtonFacebookUnlock", "friends 1", "press Yes", "show",
+		string[] run = Garage(MainMenuTests.Saved("\"PlayerCarIndex\":1"), "show", "press ButtonFacebookUnlock", "friends 1", "press Yes", "show",
 			"press Ok", "press ButtonFacebookUnlock", "friends 3", "press Yes", "wait 1", "show");
 		Assert.Contains("FacebookUnlockLabel", run[4]);
 		Assert.DoesNotContain("CarPriceBuy", run[4]);
@@ -103,7 +103,7 @@ public class GarageTests {
 	/// <summary>In this process, to read the object the map gets: the host's commands on the host's scenes.</summary>
 	[Fact]
 	public void PlayHandsTheCarToTheRaceAndTheLeaderboardButtonOpensItsLevel() {
-		GameRun.StartHost(MainMenuTests.Saved("\"CarBo_0\": 1, \"CarBo_2\": 1, \"CarColor_0\": 0, \"CarColor_2\": 4, \"CarUpSp_2\": 2, \"PlayerCarIndex\": 2, \"MapStars_3\": 1"));
+		GameRun.StartHost(MainMenuTests.Saved("\"CarBo_0\":1, \"CarBo_2\":1, \"CarColor_0\":0, \"CarColor_2\":4, \"CarUpSp_2\":2, \"PlayerCarIndex\":2, \"MapStars_3\":1"));
 		foreach (string command in new string[] { "wait 0.6", "press ButtonGarage", "wait 2" }) {
 			Host.Command(command);
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -14,9 +13,7 @@ public class MainMenuTests {
 
 	/// <summary>A save folder as after earlier play: these ints ("key": value, ...) and strings.</summary>
 	public static string Saved(string ints, string strings = "") {
-		string folder = GameRun.NewDataFolder();
-		File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), "{\"ints\":{" + ints + "},\"floats\":{},\"strings\":{" + strings + "}}");
-		return folder;
+		return GameRun.Saved(ints, "", strings);
 	}
 
 	/// <summary>A saved clock stamp, seconds ago.</summary>
@@ -29,9 +26,6 @@ public class MainMenuTests {
 		return output.Split("\n> ");
 	}
 
-	public static string Saves(string folder) {
-		return File.ReadAllText(Path.Combine(folder, "PlayerPrefs.json"));
-	}
 
 	[Fact]
 	public void StartOpensSplashThenMainMenuAndRemembersTheFirstRun() {
@@ -44,7 +38,7 @@ public class MainMenuTests {
 		Assert.Contains("VideoMoneyText: $500", first[5]);
 		Assert.Contains("PlayGames: signed in", first[0]);
 		Assert.DoesNotContain("interstitial shown", string.Concat(first));
-		Assert.Contains("\"loadedForFirstTime\": 1", Saves(data));
+		Assert.Contains("\"loadedForFirstTime\":1", GameRun.Saves(data));
 
 		string[] second = After(GameRun.Play(data, "show"));
 		Assert.Contains("interstitial shown", second[0]);
@@ -53,7 +47,7 @@ public class MainMenuTests {
 
 	[Fact]
 	public void MainMenuShowsMoneyStarsFuelGiftTitleAndMusic() {
-		string data = Saved("\"PlayerCash\": 4321, \"MapStars_0\": 3, \"MapStars_1\": 2, \"PlayerFuel\": 3", Stamp("FuelStamp", 100));
+		string data = Saved("\"PlayerCash\":4321, \"MapStars_0\":3, \"MapStars_1\":2, \"PlayerFuel\":3", Stamp("FuelStamp", 100));
 		string[] shows = After(GameRun.Play(data, "wait 0.6", "show", "wait 2", "show"));
 		Assert.Contains("TitlePosition: -900,0", shows[2]);
 		Assert.Contains("PlayerMoneyText: 4,321", shows[2]);
@@ -80,7 +74,7 @@ public class MainMenuTests {
 		Assert.Contains("MusicPlaying: silent", run[9]);
 		Assert.Contains("SoundState: on", run[15]);
 		Assert.Contains("TiltState: on", run[15]);
-		Assert.Contains("\"PlayerMusic\": 0", Saves(data));
+		Assert.Contains("\"PlayerMusic\":0", GameRun.Saves(data));
 
 		string[] restart = After(GameRun.Play(data, "wait 0.6", "show", "press ButtonOptions", "show", "press Music", "press Accept", "show"));
 		Assert.Contains("MusicPlaying: silent", restart[2]);
@@ -106,7 +100,7 @@ public class MainMenuTests {
 
 	[Fact]
 	public void GiftPaysOnCloseAndDoublesOnlyForAWatchedVideo() {
-		string data = Saved("\"MapStars_0\": 3, \"MapStars_1\": 3");
+		string data = Saved("\"MapStars_0\":3, \"MapStars_1\":3");
 		string[] run = After(GameRun.Play(data, "wait 0.6", "press ButtonGift", "show", "press Gift", "wait 1", "show", "closevideo", "press DoubleGift",
 			"show", "press Ok", "press CloseGift", "show", "press ButtonGift", "show"));
 		Assert.Contains("GiftTitle: A gift for you!", run[3]);
@@ -117,8 +111,8 @@ public class MainMenuTests {
 		Assert.Contains("PlayerMoneyText: 2,450", run[12]);
 		Assert.Matches("GiftTime: 11:59:\\d\\d", run[12]);
 		Assert.DoesNotContain("GiftTitle", run[14]);
-		Assert.Contains("\"PlayerCash\": 2450", Saves(data));
-		Assert.Contains("\"GiftStamp\"", Saves(data));
+		Assert.Contains("\"PlayerCash\":2450", GameRun.Saves(data));
+		Assert.Contains("\"GiftStamp\"", GameRun.Saves(data));
 
 		string[] doubled = After(GameRun.Play(Saved(""), "wait 0.6", "press ButtonGift", "press Gift", "wait 1", "press DoubleGift", "show", "press CloseGift", "show"));
 		Assert.Contains("GiftMoney: $2,000", doubled[6]);
@@ -127,7 +121,7 @@ public class MainMenuTests {
 
 	[Fact]
 	public void FuelWindowRefillsFourUnitsUpToFullForAWatchedVideo() {
-		string data = Saved("\"PlayerFuel\": 1", Stamp("FuelStamp", 100));
+		string data = Saved("\"PlayerFuel\":1", Stamp("FuelStamp", 100));
 		string[] run = After(GameRun.Play(data, "wait 0.6", "press ButtonFuel", "show", "press FreeGas", "press Yes", "show",
 			"press FreeGas", "closevideo", "press Yes", "show", "press Ok", "press FreeGas", "press Yes", "show", "press FreeGas"));
 		Assert.Matches("FuelWindowTime: 0[78]:\\d\\d", run[3]);
@@ -138,18 +132,18 @@ public class MainMenuTests {
 		Assert.Equal(6, Regex.Matches(run[14], "FuelUnit\\d").Count);
 		Assert.Contains("FuelWindowTime: FULL", run[14]);
 		Assert.Contains("no button FreeGas", run[15]);
-		Assert.Contains("\"PlayerFuel\": 6", Saves(data));
+		Assert.Contains("\"PlayerFuel\":6", GameRun.Saves(data));
 	}
 
 	[Fact]
 	public void VideoForMoneyPaysStarsTimesTheMultiplier() {
-		string data = Saved("\"MapStars_0\": 3, \"MapStars_1\": 3, \"MapStars_2\": 3, \"MapStars_3\": 3");
+		string data = Saved("\"MapStars_0\":3, \"MapStars_1\":3, \"MapStars_2\":3, \"MapStars_3\":3");
 		string[] run = After(GameRun.Play(data, "wait 0.6", "show", "press VideoForMoney", "show", "closevideo", "press VideoForMoney", "wait 0.1", "show"));
 		Assert.Contains("VideoMoneyText: $600", run[2]);
 		Assert.Contains("PlayerMoneyText: 1,850", run[4]);
 		Assert.Contains("DialogText: The video was not watched to the end.", run[8]);
 		Assert.Contains("PlayerMoneyText: 1,850", run[8]);
-		Assert.Contains("\"PlayerCash\": 1850", Saves(data));
+		Assert.Contains("\"PlayerCash\":1850", GameRun.Saves(data));
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -8,9 +7,7 @@ public class MapMenuTests {
 
 	/// <summary>A save folder holding these ints (and floats) beside car 0 already bought, as after earlier play.</summary>
 	static string Save(string ints, string floats = "") {
-		string folder = GameRun.NewDataFolder();
-		File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), "{\"ints\":{\"CarBo_0\":1" + (ints == "" ? "" : "," + ints) + "},\"floats\":{" + floats + "}}");
-		return folder;
+		return GameRun.Saved("\"CarBo_0\":1" + (ints == "" ? "" : "," + ints), floats);
 	}
 
 	/// <summary>Opens the map from the garage's play button, types the commands and returns what each `show` printed.</summary>
@@ -19,9 +16,6 @@ public class MapMenuTests {
 		return GameRun.Play(folder, toMap.Concat(commands).ToArray()).Split("> show");
 	}
 
-	static string Saved(string folder) {
-		return File.ReadAllText(Path.Combine(folder, "PlayerPrefs.json")).Replace(" ", "");
-	}
 
 	[Fact]
 	public void MapShowsStarsAndStopsAtTheFirstUnbeatenBoss() {
@@ -61,16 +55,16 @@ public class MapMenuTests {
 		string[] shown = OnMap(first, "press ButtonPlay", "show", "press ControlsToggle", "press ControlsAccept", "show");
 		Assert.Contains("DialogControlsText: Choose your controls: touch or tilt", shown[1]);
 		Assert.Contains("scene: LoadingRace", shown[2]);
-		Assert.Contains("\"PlayerGyro\":0", Saved(first));
-		Assert.Contains("\"TutFirstRace\":1", Saved(first));
-		Assert.Contains("\"PlayerFuel\":5", Saved(first));
+		Assert.Contains("\"PlayerGyro\":0", GameRun.Saves(first));
+		Assert.Contains("\"TutFirstRace\":1", GameRun.Saves(first));
+		Assert.Contains("\"PlayerFuel\":5", GameRun.Saves(first));
 
 		string empty = Save("\"TutFirstRace\":1,\"PlayerFuel\":0");
 		shown = OnMap(empty, "press ButtonPlay", "show", "press FuelYes", "wait 0.5", "press ButtonPlay", "show");
 		Assert.Contains("DialogFuelText: Out of fuel. Watch a video for fuel?", shown[1]);
 		Assert.Contains("UnityAds: video watched", shown[1]);
 		Assert.Contains("scene: LoadingRace", shown[2]);
-		Assert.Contains("\"PlayerFuel\":3", Saved(empty));
+		Assert.Contains("\"PlayerFuel\":3", GameRun.Saves(empty));
 	}
 
 	[Fact]
@@ -95,7 +89,7 @@ public class MapMenuTests {
 		Assert.Contains("CanvasLeaderboardText: ", shown[3]);
 		Assert.Contains("LevelText: Level 1", shown[4]);
 		Assert.Single(Regex.Matches(string.Concat(shown), "PlayGames: score 8347 on leaderboard_0"));
-		Assert.Contains("\"TutFirstBoss\":1", Saved(folder));
+		Assert.Contains("\"TutFirstBoss\":1", GameRun.Saves(folder));
 	}
 
 	[Fact]

@@ -21,14 +21,9 @@ public class RaceTests {
 	}
 
 	static string Save(string ints) {
-		string folder = GameRun.NewDataFolder();
-		File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), "{\"ints\":{" + ints + "},\"floats\":{}}");
-		return folder;
+		return GameRun.Saved(ints);
 	}
 
-	static string Saved(string folder) {
-		return File.ReadAllText(Path.Combine(folder, "PlayerPrefs.json")).Replace(" ", "");
-	}
 
 	/// <summary>Plays from the start into the selected level's race, then the commands; what was printed before and after each `show`.</summary>
 	static string[] Race(string folder, params string[] commands) {
@@ -285,7 +280,7 @@ public class RaceTests {
 	public void TheCameraButtonSwitchesTheViewAndTheChoiceIsKept() {
 		string folder = Save(Played);
 		Race(folder, "wait 6.2", "press Camera", "wait 1");
-		Assert.Contains("\"PlayerCameraIndex\":0", Saved(folder));
+		Assert.Contains("\"PlayerCameraIndex\":0", GameRun.Saves(folder));
 		Host(Played.Replace("\"PlayerKMH\":1", "\"PlayerCameraIndex\":0"), ToRace, "wait 6.2");
 		CameraBehaviour chase = UI().cameraObject.GetComponent<CameraBehaviour>();
 		Assert.Equal(Player().transform.position + chase.offsetPosition[0], chase.transform.position);
@@ -308,8 +303,8 @@ public class RaceTests {
 		Assert.DoesNotContain("PauseText", shown[6]);
 		Assert.Contains("scene: LoadingMap", shown[7]);
 		Assert.Contains("scene: MapMenu", shown[8]);
-		Assert.Contains("\"PlayerFuel\":4", Saved(folder));
-		Assert.Contains("\"PlayerGyro\":1", Saved(folder));
+		Assert.Contains("\"PlayerFuel\":4", GameRun.Saves(folder));
+		Assert.Contains("\"PlayerGyro\":1", GameRun.Saves(folder));
 
 		shown = Race(Save(Played + ",\"PlayerFuel\":1"), "wait 7", "press Pause", "press Restart", "show");
 		Assert.Contains("DialogFuelText: Out of fuel. Watch a video for fuel?", shown[1]);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -13,9 +12,7 @@ public class ResultsRuleTests {
 
 	/// <summary>Into the selected level's race from the game's start; the race's GUIManager.</summary>
 	static GUIManager Enter(string ints, string floats = "") {
-		string folder = GameRun.NewDataFolder();
-		File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), "{\"ints\":{" + Played + ints + "},\"floats\":{" + floats + "}}");
-		GameRun.StartHost(folder);
+		GameRun.StartHost(GameRun.Saved(Played + ints, floats));
 		foreach (string command in new[] { "wait 1", "press ButtonGarage", "wait 1", "press ButtonPlay", "wait 0.5", "press ButtonPlay", "wait 8" }) {
 			Host.Command(command);
 		}

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -15,14 +14,9 @@ public class ResultsTests {
 	static readonly string[] Win = { "wait 8", "hold Nitro", "wait 40" };
 
 	static string Save(string ints, string floats = "") {
-		string folder = GameRun.NewDataFolder();
-		File.WriteAllText(Path.Combine(folder, "PlayerPrefs.json"), "{\"ints\":{" + Played + ints + "},\"floats\":{" + floats + "}}");
-		return folder;
+		return GameRun.Saved(Played + ints, floats);
 	}
 
-	static string Saved(string folder) {
-		return File.ReadAllText(Path.Combine(folder, "PlayerPrefs.json")).Replace(" ", "");
-	}
 
 	/// <summary>Plays from the start into the selected level's race, then the commands; what each `show` printed (0: before the first).</summary>
 	static string[] Race(string folder, params string[] commands) {
@@ -38,8 +32,8 @@ public class ResultsTests {
 		Assert.Contains("PlayerMoneyText: 1,650\nPlayerStarsText: 3\n", shown[1]);
 		Assert.Contains("RaceRewardFirst: $0\n", shown[1]);
 		Assert.Contains("WonContinueCaption: Continue", shown[1]);
-		Assert.Contains("\"PlayerCash\":1650", Saved(folder));
-		Assert.Contains("\"MapStars_0\":3", Saved(folder));
+		Assert.Contains("\"PlayerCash\":1650", GameRun.Saves(folder));
+		Assert.Contains("\"MapStars_0\":3", GameRun.Saves(folder));
 
 		folder = Save("");
 		shown = Race(folder, "wait 6.2", "hold Left", "wait 4", "hold Brake", "wait 40", "show");
@@ -48,7 +42,7 @@ public class ResultsTests {
 		Assert.Contains("PlayerMoneyText: 1,250\nPlayerStarsText: 0\n", shown[1]);
 		Assert.Contains("LostRetryCaption: Retry", shown[1]);
 		Assert.Contains("LevelLost_1/1", shown[0]);
-		Assert.Contains("\"MapStars_0\":0", Saved(folder));
+		Assert.Contains("\"MapStars_0\":0", GameRun.Saves(folder));
 	}
 
 	[Fact]
@@ -57,8 +51,8 @@ public class ResultsTests {
 		string[] shown = Race(folder, "wait 30", "show");
 		Assert.Contains("TrialTime: 00:10.20\nTrialTimeFirst: 00:55.00\nTrialTimeSecond: 00:59.00\nTrialTimeThird: 01:03.00\n", shown[1]);
 		Assert.Contains("PlayerMoneyText: 1,850\nPlayerStarsText: 3\n", shown[1]);
-		Assert.Contains("\"MapStars_1\":3", Saved(folder));
-		Assert.Contains("\"MapTimes_1\":10.2", Saved(folder));
+		Assert.Contains("\"MapStars_1\":3", GameRun.Saves(folder));
+		Assert.Contains("\"MapTimes_1\":10.2", GameRun.Saves(folder));
 	}
 
 	[Fact]
@@ -68,11 +62,11 @@ public class ResultsTests {
 		Assert.Contains("BossWon: Boss beaten!\nBossReward: $0\n", shown[1]);
 		Assert.Contains("PlayerMoneyText: 4,000", shown[1]);
 		Assert.Contains("PlayGames: achievement achievement_5 at 100%", shown[0]);
-		Assert.Contains("\"MapStars_3\":1", Saved(folder));
+		Assert.Contains("\"MapStars_3\":1", GameRun.Saves(folder));
 
 		shown = Race(folder, Win.Concat(new[] { "show" }).ToArray());
 		Assert.Contains("BossWon: Boss beaten!\nBossReward: $0\n", shown[1]);
-		Assert.Contains("\"PlayerCash\":4000", Saved(folder));
+		Assert.Contains("\"PlayerCash\":4000", GameRun.Saves(folder));
 
 		shown = Race(Save(",\"PlayerLevelIndex\":3"), "wait 60", "show");
 		Assert.Contains("BossLost: Boss lost\nBossReward: $2,750\n", shown[1]);
@@ -87,11 +81,11 @@ public class ResultsTests {
 		Assert.Contains("NewHighscore: New best!\nScore: 0.30 mi\nHighscore: 0.30 mi\n", shown[1]);
 		Assert.Contains("PlayGames: score 49 on leaderboard_0", shown[0]);
 		Assert.Contains("LeaderboardRetryCaption: Retry", shown[1]);
-		Assert.Contains("\"MapTimes_6\":0.48", Saved(folder));
+		Assert.Contains("\"MapTimes_6\":0.48", GameRun.Saves(folder));
 
 		shown = Race(folder, "wait 25", "show");
 		Assert.DoesNotContain("New best!", shown[1]);
-		Assert.Contains("\"MapTimes_6\":0.48", Saved(folder));
+		Assert.Contains("\"MapTimes_6\":0.48", GameRun.Saves(folder));
 	}
 
 	[Fact]
@@ -123,7 +117,7 @@ public class ResultsTests {
 		// Five videos this session (one closed early): the button stays hidden.
 		Assert.Contains("PlayerMoneyText: 3,250", shown[4]);
 		Assert.DoesNotContain("VideoMoney", shown[4]);
-		Assert.Contains("\"PlayerCash\":3250", Saved(folder));
+		Assert.Contains("\"PlayerCash\":3250", GameRun.Saves(folder));
 	}
 
 	[Fact]
@@ -134,6 +128,6 @@ public class ResultsTests {
 		Assert.Contains("DialogFuelText: Out of fuel. Watch a video for fuel?", shown[2]);
 		Assert.Contains("scene: LoadingMap", shown[3]);
 		Assert.Contains("scene: MapMenu", shown[4]);
-		Assert.Contains("\"PlayerFuel\":0", Saved(folder));
+		Assert.Contains("\"PlayerFuel\":0", GameRun.Saves(folder));
 	}
 }
