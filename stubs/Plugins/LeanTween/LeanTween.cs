@@ -25,22 +25,12 @@ public static class LeanTween {
 
 	public static LTDescr moveY(GameObject go, float to, float time) {
 		Transform t = go.transform;
-		float from = 0f;
-		return Add(go, time, () => from = t.position.y, r => {
-			Vector3 p = t.position;
-			p.y = from + (to - from) * r;
-			t.position = p;
-		});
+		return MoveCoordinate(go, to, time, () => t.position.y, v => t.position = new Vector3(t.position.x, v, t.position.z));
 	}
 
 	public static LTDescr moveZ(GameObject go, float to, float time) {
 		Transform t = go.transform;
-		float from = 0f;
-		return Add(go, time, () => from = t.position.z, r => {
-			Vector3 p = t.position;
-			p.z = from + (to - from) * r;
-			t.position = p;
-		});
+		return MoveCoordinate(go, to, time, () => t.position.z, v => t.position = new Vector3(t.position.x, t.position.y, v));
 	}
 
 	public static LTDescr moveLocal(GameObject go, Vector3 to, float time) {
@@ -51,12 +41,13 @@ public static class LeanTween {
 
 	public static LTDescr moveLocalX(GameObject go, float to, float time) {
 		Transform t = go.transform;
+		return MoveCoordinate(go, to, time, () => t.localPosition.x, v => t.localPosition = new Vector3(v, t.localPosition.y, t.localPosition.z));
+	}
+
+	/// <summary>Moves one coordinate from where it is when the tween starts to the given value.</summary>
+	private static LTDescr MoveCoordinate(GameObject go, float to, float time, Func<float> get, Action<float> set) {
 		float from = 0f;
-		return Add(go, time, () => from = t.localPosition.x, r => {
-			Vector3 p = t.localPosition;
-			p.x = from + (to - from) * r;
-			t.localPosition = p;
-		});
+		return Add(go, time, () => from = get(), r => set(from + (to - from) * r));
 	}
 
 	/// <summary>
