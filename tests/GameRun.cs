@@ -23,6 +23,12 @@ public static class GameRun {
 		return folder;
 	}
 
+	/// <summary>From the game's start through the garage's play button to the map.</summary>
+	public static readonly string[] ToMap = { "wait 1", "press ButtonGarage", "wait 1", "press ButtonPlay", "wait 0.5" };
+
+	/// <summary>From the game's start into the race of the level the map opens on.</summary>
+	public static readonly string[] ToRace = { "wait 1", "press ButtonGarage", "wait 1", "press ButtonPlay", "wait 0.5", "press ButtonPlay", "wait 1" };
+
 	/// <summary>A new save folder as after earlier play: these ints, floats and strings ("key": value, ...).</summary>
 	public static string Saved(string ints, string floats = "", string strings = "") {
 		string folder = NewDataFolder();

@@ -12,8 +12,7 @@ public class MapMenuTests {
 
 	/// <summary>Opens the map from the garage's play button, types the commands and returns what each `show` printed.</summary>
 	static string[] OnMap(string folder, params string[] commands) {
-		string[] toMap = { "wait 1", "press ButtonGarage", "wait 1", "press ButtonPlay", "wait 0.5" };
-		return GameRun.Play(folder, toMap.Concat(commands).ToArray()).Split("> show");
+		return GameRun.Play(folder, GameRun.ToMap.Concat(commands).ToArray()).Split("> show");
 	}
 
 

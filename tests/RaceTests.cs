@@ -17,7 +17,7 @@ public class RaceTests {
 
 	/// <summary>From the start through the garage to the map (where the commands are typed), then play.</summary>
 	static string[] Route(params string[] onMap) {
-		return new[] { "wait 1", "press ButtonGarage", "wait 1", "press ButtonPlay", "wait 0.5" }.Concat(onMap).Concat(new[] { "press ButtonPlay", "wait 1" }).ToArray();
+		return GameRun.ToMap.Concat(onMap).Concat(new[] { "press ButtonPlay", "wait 1" }).ToArray();
 	}
 
 	static string Save(string ints) {

@@ -9,7 +9,6 @@ public class ResultsTests {
 
 	/// <summary>Car 0 bought, the controls chosen (touch), the tutorial seen, km/h.</summary>
 	const string Played = "\"CarBo_0\":1,\"TutFirstRace\":1,\"TutorialShownAlready\":1,\"PlayerGyro\":0,\"PlayerKMH\":1";
-	static readonly string[] ToRace = { "wait 1", "press ButtonGarage", "wait 1", "press ButtonPlay", "wait 0.5", "press ButtonPlay", "wait 1" };
 	/// <summary>Nitro held from the start wins a race or a boss race.</summary>
 	static readonly string[] Win = { "wait 8", "hold Nitro", "wait 40" };
 
@@ -20,7 +19,7 @@ public class ResultsTests {
 
 	/// <summary>Plays from the start into the selected level's race, then the commands; what each `show` printed (0: before the first).</summary>
 	static string[] Race(string folder, params string[] commands) {
-		return GameRun.Play(folder, ToRace.Concat(commands).ToArray()).Split("> show");
+		return GameRun.Play(folder, GameRun.ToRace.Concat(commands).ToArray()).Split("> show");
 	}
 
 	[Fact]
@@ -92,7 +91,7 @@ public class ResultsTests {
 	public void EveryResultSavesSendsItsAnalyticsAndAchievementsAndShowsAnInterstitialAtTheMark() {
 		string folder = Save("");
 		// Each lost race counts about 16 s of play; the fourth result passes the 60 s mark.
-		string[] shown = GameRun.Play(folder, ToRace.Concat(new[] { "wait 30", "press WonRestart", "wait 30", "press WonRestart", "wait 30",
+		string[] shown = GameRun.Play(folder, GameRun.ToRace.Concat(new[] { "wait 30", "press WonRestart", "wait 30", "press WonRestart", "wait 30",
 			"press WonRestart" }).Concat(Win).ToArray()).Split("> press WonRestart");
 		Assert.Contains("LevelLost_1/1\nPlayGames: achievement achievement_7 +1 steps\nPlayGames: achievement achievement_1 at 100%\n", shown[0]);
 		Assert.DoesNotContain("interstitial shown", string.Concat(shown.Take(3)));
