@@ -75,6 +75,13 @@ public static class Host {
 					Facebook.Unity.FB.PickedFriends.Add("friend" + (i + 1));
 				}
 				return;
+			case "pause":
+			case "resume":
+				Engine.Pause(words[0] == "pause");
+				break;
+			case "network":
+				Engine.Online = argument == "on";
+				return;
 			case "closevideo":
 				AdNetworkDevice.CloseNextVideoEarly = true;
 				return;

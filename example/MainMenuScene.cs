@@ -170,6 +170,11 @@ public static class MainMenuScene {
 		animation.buttonShareFacebook = B.Button("ButtonShareFacebook", menu, input.ButtonShareFacebook).GetComponent<RectTransform>();
 		animation.buttonGift = B.Button("ButtonGift", menu, input.ButtonGift).GetComponent<RectTransform>();
 		animation.giftTimeText = B.Text("GiftTime", menu);
+		PribevoEngine engine = GameObject.Find("PribevoEngine").GetComponent<PribevoEngine>();
+		B.Button("ButtonRate", menu, engine.RateWindow);
+		B.Button("ButtonFacebookPage", menu, engine.FacebookPage);
+		B.Button("ButtonFacebookLogin", menu, engine.FacebookLogin);
+		B.Button("ButtonMoreGames", menu, engine.MoreGames);
 	}
 
 	private static void GaragePanel(GameObject canvas, GarageScript garage, GarageInputScript input, GarageTuningController tuning, PaintObjectScript paint) {

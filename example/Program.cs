@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The host: does the engine's part. It builds each scene's objects (Scenes), runs the engine
 /// loop, and passes a person's commands, one a line on standard input, to the game.
-/// Settings: GAME_DATA (save folder, read by PlayerPrefs), OFFERWALL_URL, GAME_SEED.
+/// Settings: GAME_DATA (save folder, read by PlayerPrefs), OFFERWALL_URL, GAME_SEED, PRIBEVO_SETTINGS.
 /// </summary>
 public static class Program {
 

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using B = Build;
@@ -24,6 +26,8 @@ public static class SplashScene {
 		PribevoEngineComplement complement = engineObject.AddComponent<PribevoEngineComplement>();
 		complement.prefabOfferWall = OfferWall();
 		complement.prefabEventSystem = B.Prefab("EventSystem");
+		complement.prefabLikeWindow = RateWindow("LikeWindow", false, "Do you like the game?", "Yes", "No");
+		complement.prefabRateWindow = RateWindow("RateWindow", true, "Would you rate the game in the store?", "Rate", "Later");
 		engineObject.AddComponent<PribevoEngineSocial>();
 
 		PribevoEngineAds ads = engineObject.AddComponent<PribevoEngineAds>();
@@ -35,8 +39,9 @@ public static class SplashScene {
 		ads.interstitialAdmobID = "admob-interstitial";
 		ads.interstitialUnityAdsID = "unityads-game";
 		ads.interstitialFacebookID = "audience-interstitial";
-		ads.interstitialProviderOrder = new InterstitialProvider[] { InterstitialProvider.Admob, InterstitialProvider.StartApp, InterstitialProvider.UnityAds, InterstitialProvider.AppLovin };
+		ads.interstitialProviderOrder = new InterstitialProvider[] { InterstitialProvider.Admob, InterstitialProvider.StartApp, InterstitialProvider.UnityAds, InterstitialProvider.FbAudienceNetwork, InterstitialProvider.AppLovin };
 		ads.showInterstitialOnStart = true;
+		ads.showInterstitialOnExit = true;
 		ads.showInterstitialOnEmptyOfferWall = true;
 		ads.initVideoRewardSystem = true;
 		ads.videoRewardProviderOrder = new VideoRewardProvider[] { VideoRewardProvider.UnityAds, VideoRewardProvider.AppLovin };
@@ -48,12 +53,53 @@ public static class SplashScene {
 		playGames.initServices = true;
 		playGames.leaderboardID = Ids("leaderboard_", 12);
 		playGames.achivementsID = Ids("achievement_", 11);
+		Settings(Environment.GetEnvironmentVariable("PRIBEVO_SETTINGS"), engine, ads, playGames);
 
 		GameObject canvas = B.Object("SplashCanvas");
 		GameObject splash = B.Object("SplashScreen", canvas);
 		splash.AddComponent<SplashScreen>().adText = B.Text("AdText", splash, "Advertisement").gameObject;
 
 		Engine.RegisterResource("SoundtrackBox", SoundtrackBox());
+	}
+
+	/// <summary>
+	/// Inspector values of PribevoEngine's scripts from the setting, "field=value" pairs split by
+	/// spaces; an array's values are split by commas.
+	/// </summary>
+	private static void Settings(string settings, params MonoBehaviour[] scripts) {
+		foreach (string pair in (settings ?? "").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) {
+			string[] parts = pair.Split(new char[] { '=' }, 2);
+			MonoBehaviour script = Array.Find(scripts, s => s.GetType().GetField(parts[0]) != null);
+			if (script == null || parts.Length < 2) {
+				Console.WriteLine("no inspector value " + pair);
+			} else {
+				FieldInfo field = script.GetType().GetField(parts[0]);
+				field.SetValue(script, Value(field.FieldType, parts[1]));
+			}
+		}
+	}
+
+	private static object Value(Type type, string text) {
+		if (type.IsArray) {
+			string[] items = text.Split(',');
+			Array array = Array.CreateInstance(type.GetElementType(), items.Length);
+			for (int i = 0; i < items.Length; i++) {
+				array.SetValue(Value(type.GetElementType(), items[i]), i);
+			}
+			return array;
+		}
+		return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>The like window or the rate window: a question with a yes and a no button.</summary>
+	private static GameObject RateWindow(string name, bool isRateWindow, string question, string yes, string no) {
+		GameObject window = B.Prefab(name);
+		RateWindowScript script = window.AddComponent<RateWindowScript>();
+		script.isRateWindow = isRateWindow;
+		B.Text(name + "Text", window, question);
+		B.Button(yes, window, script.ButtonYes);
+		B.Button(no, window, script.ButtonNo);
+		return window;
 	}
 
 	private static string[] Ids(string prefix, int count) {

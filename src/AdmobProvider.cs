@@ -26,12 +26,12 @@ public class AdmobProvider {
 	}
 
 	/// <summary>
-	/// PribevoEngineAds.OnDestroy calls this also when only interstitials were set up.
+	/// PribevoEngineAds.OnDestroy calls this also when only interstitials were set up. The removed
+	/// banner is kept, so later show and hide calls reach it and show nothing.
 	/// </summary>
 	public void DestroyBanner(){
 		if (banner != null) {
 			banner.Destroy ();
-			banner = null;
 		}
 	}
 

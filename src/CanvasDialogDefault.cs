@@ -173,7 +173,7 @@ public class CanvasDialogDefault : MonoBehaviour {
 	//Execute exit
 	private void QuitApp()
 	{
-		Application.Quit ();
+		GameObject.Find ("PribevoEngine").GetComponent<PribevoEngine> ().QuitApp ();
 	}
 
 	//Restarts race

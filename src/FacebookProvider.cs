@@ -23,12 +23,12 @@ public class FacebookProvider {
 	}
 
 	/// <summary>
-	/// PribevoEngineAds.OnDestroy calls this also when only interstitials were set up.
+	/// PribevoEngineAds.OnDestroy calls this also when only interstitials were set up. The removed
+	/// banner is kept, so a later show reaches it and shows nothing.
 	/// </summary>
 	public void DestroyBanner(){
 		if (adView != null) {
 			adView.Dispose ();
-			adView = null;
 		}
 	}
 

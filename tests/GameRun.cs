@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -92,12 +92,28 @@ public static class GameRun {
 		Host.Start();
 	}
 
-	/// <summary>Every static field of the game's classes as it was when this test process started.</summary>
+	/// <summary>Types these commands into the host started in this process; what it printed, each command after "> ".</summary>
+	public static string Type(params string[] commands) {
+		StringWriter printed = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(printed);
+		try {
+			foreach (string command in commands) {
+				Console.WriteLine("> " + command);
+				Host.Command(command);
+			}
+		} finally {
+			Console.SetOut(console);
+		}
+		return printed.ToString();
+	}
+
+	/// <summary>Every static field of the game's and the plug-ins' classes as it was when this test process started.</summary>
 	private static readonly List<KeyValuePair<FieldInfo, object>> gameStatics = new List<KeyValuePair<FieldInfo, object>>();
 
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void SnapshotGameStatics() {
-		foreach (Type type in typeof(PlayerPrefsManager).Assembly.GetTypes()) {
+		foreach (Type type in typeof(PlayerPrefsManager).Assembly.GetTypes().Concat(typeof(LeanTween).Assembly.GetTypes())) {
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
 				if (!field.IsLiteral && !field.IsInitOnly && !type.ContainsGenericParameters) {
 					gameStatics.Add(new KeyValuePair<FieldInfo, object>(field, Copy(field.GetValue(null))));
@@ -106,7 +122,7 @@ public static class GameRun {
 		}
 	}
 
-	/// <summary>The game's statics back as at the process's start, as a new run of the game has them.</summary>
+	/// <summary>The game's and the plug-ins' statics back as at the process's start, as a new run of the game has them.</summary>
 	private static void ResetGameStatics() {
 		foreach (KeyValuePair<FieldInfo, object> saved in gameStatics) {
 			saved.Key.SetValue(null, Copy(saved.Value));

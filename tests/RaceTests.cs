@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>
 /// The race's jobs, typed into the game from its start (garage, play, map, play) with a prepared
@@ -42,21 +43,6 @@ public class RaceTests {
 			Type("wait 0.1");
 		}
 		return done();
-	}
-
-	static string Type(params string[] commands) {
-		StringWriter printed = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(printed);
-		try {
-			foreach (string command in commands) {
-				Console.WriteLine("> " + command);
-				global::Host.Command(command);
-			}
-		} finally {
-			Console.SetOut(console);
-		}
-		return printed.ToString();
 	}
 
 	static string Line(string shown, string name) {

@@ -12,7 +12,7 @@ namespace UnityEngine {
 
 		public static string loadedLevelName { get { return loadedLevel; } }
 		public static int targetFrameRate { get; set; } = 30;
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		public static NetworkReachability internetReachability { get { return Engine.Online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
 		/// <summary>Loads the named level at the end of this frame.</summary>

@@ -27,6 +27,7 @@
 //   Engine.Click(string buttonName)      invokes the onClick of the Button on that active object when it is enabled and
 //                                        interactable; false otherwise (or when there is no such button).
 //   Engine.Pause(bool paused)            sends OnApplicationPause(paused) to every script.
+//   Engine.Online                        whether the device has a network (Application.internetReachability); true after Reset.
 //
 // Other calls for the host: Random.InitState(seed); LayerMask.NameToLayer(name) gives each new layer name its own
 // layer (8 up) for GameObject.layer; assets are made with new Material(name), new Texture2D(w, h), new Cubemap(),
@@ -45,6 +46,7 @@ namespace UnityEngine {
 		public static Action<string> SceneBuilder;
 		public static bool HasQuit { get; internal set; }
 		public static bool MakingPrefabs;
+		public static bool Online = true;
 		public static readonly List<string> OpenedURLs = new List<string>();
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -70,7 +72,7 @@ namespace UnityEngine {
 			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 			objects.Clear(); behaviours.Clear(); colliders.Clear(); bodies.Clear();
 			pendingDestroys.Clear(); invokes.Clear(); coroutines.Clear(); OpenedURLs.Clear();
-			building = 0; pendingLevel = null; SceneBuilder = null; HasQuit = false; MakingPrefabs = false;
+			building = 0; pendingLevel = null; SceneBuilder = null; HasQuit = false; MakingPrefabs = false; Online = true;
 			Application.loadedLevel = null;
 			Application.targetFrameRate = 30;
 			Screen.sleepTimeout = 0;

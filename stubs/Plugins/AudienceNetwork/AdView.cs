@@ -21,6 +21,8 @@ namespace AudienceNetwork {
 		}
 
 		public void Dispose() {
+			if (isLoaded)
+				Debug.Log ("AudienceNetwork: banner removed");
 			isLoaded = false;
 		}
 	}

@@ -26,6 +26,8 @@ namespace GoogleMobileAds.Api {
 		}
 
 		public void Destroy() {
+			if (isLoaded)
+				Debug.Log ("Admob: banner removed");
 			isLoaded = false;
 		}
 	}

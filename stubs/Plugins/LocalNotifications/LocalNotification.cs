@@ -19,6 +19,9 @@ namespace LocalNotifications {
 		public static List<Entry> Scheduled = new List<Entry>();
 
 		public static void CancelAll() {
+			if (Scheduled.Count > 0) {
+				Console.WriteLine("Notifications cancelled: " + Scheduled.Count);
+			}
 			Scheduled.Clear();
 		}
 
