@@ -94,14 +94,21 @@ public static class GameRun {
 
 	/// <summary>Types these commands into the host started in this process; what it printed, each command after "> ".</summary>
 	public static string Type(params string[] commands) {
-		StringWriter printed = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(printed);
-		try {
+		return Printed(() => {
 			foreach (string command in commands) {
 				Console.WriteLine("> " + command);
 				Host.Command(command);
 			}
+		});
+	}
+
+	/// <summary>What the game printed while doing this in this process.</summary>
+	public static string Printed(Action action) {
+		StringWriter printed = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(printed);
+		try {
+			action();
 		} finally {
 			Console.SetOut(console);
 		}
