@@ -7,7 +7,8 @@ using B = Build;
 
 /// <summary>
 /// Builds the Splash scene: PribevoEngine with its sibling services (kept by its own
-/// DontDestroyOnLoad) and the splash screen that loads MainMenu; registers the song box.
+/// DontDestroyOnLoad), every system on unless PRIBEVO_SETTINGS says otherwise, and the splash
+/// screen that loads MainMenu; registers the song box.
 /// </summary>
 public static class SplashScene {
 
