@@ -23,6 +23,9 @@ public static class GameRun {
 		return folder;
 	}
 
+	/// <summary>Saved ints of earlier play: car 0 bought, the controls chosen (touch), the tutorial seen, km/h.</summary>
+	public const string Played = "\"CarBo_0\":1,\"TutFirstRace\":1,\"TutorialShownAlready\":1,\"PlayerGyro\":0,\"PlayerKMH\":1";
+
 	/// <summary>From the game's start through the garage's play button to the map.</summary>
 	public static readonly string[] ToMap = { "wait 1", "press ButtonGarage", "wait 1", "press ButtonPlay", "wait 0.5" };
 

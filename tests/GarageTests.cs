@@ -104,9 +104,7 @@ public class GarageTests {
 	[Fact]
 	public void PlayHandsTheCarToTheRaceAndTheLeaderboardButtonOpensItsLevel() {
 		GameRun.StartHost(MainMenuTests.Saved("\"CarBo_0\":1, \"CarBo_2\":1, \"CarColor_0\":0, \"CarColor_2\":4, \"CarUpSp_2\":2, \"PlayerCarIndex\":2, \"MapStars_3\":1"));
-		foreach (string command in new string[] { "wait 0.6", "press ButtonGarage", "wait 2" }) {
-			Host.Command(command);
-		}
+		GameRun.Type("wait 0.6", "press ButtonGarage", "wait 2");
 		Color paint = GameObject.Find("GarageManager").GetComponent<PaintObjectScript>().carColorMain[4];
 		Host.Command("press ButtonPlay");
 		SceneTransitionOptions car = GameObject.FindWithTag("SceneTransitionOptions").GetComponent<SceneTransitionOptions>();
@@ -117,9 +115,7 @@ public class GarageTests {
 		Assert.Equal((Color32)paint, car.CarColor);
 
 		Host.Start();
-		foreach (string command in new string[] { "wait 0.6", "press ButtonPrevious", "press ButtonPrevious", "wait 1.5", "press ButtonCarLeaderboard" }) {
-			Host.Command(command);
-		}
+		GameRun.Type("wait 0.6", "press ButtonPrevious", "press ButtonPrevious", "wait 1.5", "press ButtonCarLeaderboard");
 		Assert.Equal("MapMenu", Application.loadedLevelName);
 		Assert.Equal(6, PlayerPrefsManager.PlayerLevelIndex);
 	}

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
+using static MainMenuTests;
 
 /// <summary>
 /// PribevoEngine's services (ads, analytics, Play Games, Facebook, rate window, reminders), typed
@@ -9,18 +10,12 @@ using Xunit;
 /// </summary>
 public class PribevoEngineTests {
 
-	const string Played = "\"CarBo_0\":1,\"TutFirstRace\":1,\"TutorialShownAlready\":1,\"PlayerGyro\":0,\"PlayerKMH\":1,\"loadedForFirstTime\":1";
-
 	static string Save(string ints = "", string strings = "") {
-		return GameRun.Saved(Played + ints, "", strings);
+		return GameRun.Saved(GameRun.Played + ",\"loadedForFirstTime\":1" + ints, "", strings);
 	}
 
 	static Dictionary<string, string> Settings(string values) {
 		return new Dictionary<string, string> { { "PRIBEVO_SETTINGS", values } };
-	}
-
-	static string[] After(string output) {
-		return MainMenuTests.After(output);
 	}
 
 	[Fact]
@@ -132,7 +127,7 @@ public class PribevoEngineTests {
 
 	[Fact]
 	public void EnteringTheMainMenuSchedulesTheFuelAndGiftRemindersInPlaceOfTheEarlierOnes() {
-		string data = Save(",\"PlayerFuel\":3", MainMenuTests.Stamp("FuelStamp", 100) + "," + MainMenuTests.Stamp("GiftStamp", 60));
+		string data = Save(",\"PlayerFuel\":3", Stamp("FuelStamp", 100) + "," + Stamp("GiftStamp", 60));
 		string[] run = After(GameRun.Play(data, GameRun.ToMap.Concat(new[] { "press ButtonHome", "wait 2" }).ToArray()));
 		Assert.Matches("Notification scheduled: Tank full! .*\nNotification scheduled: Free gift! ", run[1]);
 		Assert.Matches("Notifications cancelled: 2\nNotification scheduled: Tank full! .*\nNotification scheduled: Free gift! ", run[7]);

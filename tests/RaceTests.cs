@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,8 +11,6 @@ using static GameRun;
 /// </summary>
 public class RaceTests {
 
-	/// <summary>Car 0 bought, the controls chosen (touch), the tutorial seen, km/h.</summary>
-	const string Played = "\"CarBo_0\":1,\"TutFirstRace\":1,\"TutorialShownAlready\":1,\"PlayerGyro\":0,\"PlayerKMH\":1";
 	static readonly string[] ToRace = Route();
 
 	/// <summary>From the start through the garage to the map (where the commands are typed), then play.</summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,14 +9,11 @@ using Xunit;
 /// </summary>
 public class ResultsRuleTests {
 
-	const string Played = "\"CarBo_0\":1,\"TutFirstRace\":1,\"TutorialShownAlready\":1,\"PlayerGyro\":0,\"PlayerKMH\":1";
 
 	/// <summary>Into the selected level's race from the game's start; the race's GUIManager.</summary>
 	static GUIManager Enter(string ints, string floats = "") {
-		GameRun.StartHost(GameRun.Saved(Played + ints, floats));
-		foreach (string command in new[] { "wait 1", "press ButtonGarage", "wait 1", "press ButtonPlay", "wait 0.5", "press ButtonPlay", "wait 8" }) {
-			Host.Command(command);
-		}
+		GameRun.StartHost(GameRun.Saved(GameRun.Played + ints, floats));
+		GameRun.Type(GameRun.ToRace.Concat(new[] { "wait 7" }).ToArray());
 		return GameObject.Find("GameController").GetComponent<GUIManager>();
 	}
 

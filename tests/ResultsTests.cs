@@ -7,13 +7,11 @@ using Xunit;
 /// </summary>
 public class ResultsTests {
 
-	/// <summary>Car 0 bought, the controls chosen (touch), the tutorial seen, km/h.</summary>
-	const string Played = "\"CarBo_0\":1,\"TutFirstRace\":1,\"TutorialShownAlready\":1,\"PlayerGyro\":0,\"PlayerKMH\":1";
 	/// <summary>Nitro held from the start wins a race or a boss race.</summary>
 	static readonly string[] Win = { "wait 8", "hold Nitro", "wait 40" };
 
 	static string Save(string ints, string floats = "") {
-		return GameRun.Saved(Played + ints, floats);
+		return GameRun.Saved(GameRun.Played + ints, floats);
 	}
 
 
