@@ -340,8 +340,8 @@ public class UIFinalManager : MonoBehaviour
 				float _time = uiManager.TimeLeft;
 				panelTimeTrial_textTime.text = uiManager.ConvertToTimeFormat(_time);
 
-				// levelTime holds the thresholds for 3 and 2 stars. Anything slower still earns 1
-				// star.
+				// levelTime holds the thresholds for 3 and 2 stars. Anything slower, up to the third
+				// time (where the trial runs out), still earns 1 star.
 				if (_time < sceneTransitionOptions.levelTime[0])
 				{
 					playerFinalPosition = 3;

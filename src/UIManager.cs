@@ -129,6 +129,14 @@ public class UIManager : MonoBehaviour
 			timeLeft += Time.deltaTime;
 			timeText.text = ConvertToTimeFormat(timeLeft);
 
+			// A time trial runs out once the time driven passes the level's third target time.
+			if(gameplayController.GameType == LevelMode.TimeTrial && timeLeft > gameplayController.SceneTransitionScript.levelTime[2])
+			{
+				ReleaseControls();
+				gameplayController.FinishedRaceTimeUp();
+				return;
+			}
+
 			if(playerPosition >= distanceControl.PositionFinishRace)
 			{
 				gameplayController.FinishedRace();

@@ -43,13 +43,22 @@ public class ResultsTests {
 	}
 
 	[Fact]
-	public void ATimeTrialGivesStarsForTheTimeDrivenAndSavesIt() {
+	public void ATimeTrialGivesStarsForTheTimeDrivenAndSavesItAndRunsOutPastTheThirdTime() {
 		string folder = Save(",\"PlayerLevelIndex\":1");
 		string[] shown = Race(folder, "wait 30", "show");
 		Assert.Contains("TrialTime: 00:10.20\nTrialTimeFirst: 00:55.00\nTrialTimeSecond: 00:59.00\nTrialTimeThird: 01:03.00\n", shown[1]);
 		Assert.Contains("PlayerMoneyText: 1,850\nPlayerStarsText: 3\n", shown[1]);
 		Assert.Contains("\"MapStars_1\":3", GameRun.Saves(folder));
 		Assert.Contains("\"MapTimes_1\":10.2", GameRun.Saves(folder));
+
+		// Braked to a stop: the clock passes 01:03 and the trial is lost.
+		folder = Save(",\"PlayerLevelIndex\":1");
+		shown = Race(folder, "wait 8", "hold Brake", "wait 70", "show");
+		Assert.Contains("TrialTime: Time's Up!", shown[1]);
+		Assert.Contains("PlayerMoneyText: 1,250\nPlayerStarsText: 0\n", shown[1]);
+		Assert.Contains("LostRetryCaption: Retry", shown[1]);
+		Assert.Contains("LevelLost_2/1", shown[0]);
+		Assert.Contains("\"MapStars_1\":0", GameRun.Saves(folder));
 	}
 
 	[Fact]
