@@ -110,9 +110,9 @@ public class CanvasDialogDefault : MonoBehaviour {
 
 				}else {
 					//Player didn't watch the whole video
-					Instantiate (dialogMovieError);
-					// The error dialog is spawned before this one is destroyed.
+					// Closed first, so the error dialog that opens next counts as open.
 					CloseDialog ();
+					Instantiate (dialogMovieError);
 				}
 			}
 		}

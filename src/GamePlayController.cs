@@ -647,7 +647,8 @@ public class GamePlayController : MonoBehaviour
 
 	/// <summary>
 	/// Each reached checkpoint raises traffic by a fixed step up to the leaderboard maximum, adds
-	/// the slot's time bonus and places the next checkpoint a fixed distance further on.
+	/// the slot's time bonus (the first call its initial time) and places the next checkpoint a
+	/// fixed distance further on.
 	/// </summary>
 	public void ExtendTime(bool firstTime)
 	{
@@ -660,7 +661,7 @@ public class GamePlayController : MonoBehaviour
 			if(levelTraffic > PlayerPrefsManager.leaderboardCarsMax)
 				levelTraffic = PlayerPrefsManager.leaderboardCarsMax;
 		}
-		uiManager.TimeLeft += PlayerPrefsManager.leaderboardTimeIncrement[leaderboardInternalIndex];
+		uiManager.TimeLeft += firstTime ? PlayerPrefsManager.leaderboardTimeInitial[leaderboardInternalIndex] : PlayerPrefsManager.leaderboardTimeIncrement[leaderboardInternalIndex];
 		Vector3 posCheckpoint = new Vector3(0.0f, 2.0f, uiManager.ActualPositionLeaderboard + PlayerPrefsManager.leaderboardDistanceCheckpoint);
 		// The stored position moves forward with each checkpoint, so every call places the next
 		// one relative to the last rather than to the start.

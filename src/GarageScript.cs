@@ -191,7 +191,7 @@ public class GarageScript : MonoBehaviour
                 
                 if (StatsCars.carPrice[carSelected] <= PlayerPrefsManager.PlayerMoney)
                 {
-                    buttonBuyButton.interactable = true;
+                    buttonBuyButton.image.color = buttonEnableColor;
 
                     // Only car 0 gets the pulsing buy button. The scale is reset first so the
                     // ping-pong starts from normal size. The cancel above stops any earlier pulse.
@@ -202,7 +202,7 @@ public class GarageScript : MonoBehaviour
                 }
                 else
                 {
-                    buttonBuyButton.interactable = false;
+                    buttonBuyButton.image.color = buttonDisableColor;
                 }
 
                 // The format groups thousands and always prints at least one digit, so 0 shows as
@@ -324,8 +324,7 @@ public class GarageScript : MonoBehaviour
                 buttonBuy.SetActive(true);
                 buttonFacebookUnlock.SetActive(false);
 				
-                // Unlike Awake, this path changes only the button color and leaves interactable as
-                // it is.
+                // As in Awake, only the button color marks a car the player can't afford.
                 if (StatsCars.carPrice[carSelected] <= PlayerPrefsManager.PlayerMoney)
                 {
                     buttonBuyButton.image.color = buttonEnableColor;

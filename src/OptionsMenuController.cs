@@ -126,6 +126,13 @@ public class OptionsMenuController : MonoBehaviour {
 		PlayerPrefsManager.enableGyro = 		this.enableGyro;
 		PlayerPrefsManager.enableKMH = 			this.enableKMH;
 
+		// Music switched on in the dialog is already playing (MusicController reads the live
+		// setting), so putting it back to off pauses it.
+		if(this.enableMusic == false)
+		{
+			GameObject.FindGameObjectWithTag("MusicController").GetComponent<MusicController>().Pause();
+		}
+
 		garageSoundScript.PlayClip(1);
 		IsOpen = false;
 		Destroy(this.gameObject);

@@ -600,6 +600,7 @@ public class UIFinalManager : MonoBehaviour
 			else
 			{
 				PribevoEngineAnalytics.SendBehaviourGameAnalytic(AnalyticsBehaviourGame.LevelLost, sceneTransitionOptions.levelIndex + 1);
+				MapMenuController.comingFromWin = false;
 			}
 		}
 
@@ -660,10 +661,12 @@ public class UIFinalManager : MonoBehaviour
 
 	private void StartAnimation()
 	{
-		// In boss mode, star slot 2 only acts as the gate that lets the money drain start.
+		// In boss mode, star slot 2 only acts as the gate that lets the money drain start, and the
+		// star count shows the saved boss star.
 		if (sceneTransitionOptions.levelMode == LevelMode.Boss)
 		{
 			starAnimated[2] = true;
+			playerStarsText.text = PlayerPrefsManager.PlayerStars.ToString();
 		}
 		isAnimating = true;
 	}
@@ -896,7 +899,7 @@ public class UIFinalManager : MonoBehaviour
 		if (InterstitialCounter >= InterstitialCounterFlag)
 		{
 			InterstitialCounter = 0f;
-			// Set in SetResult only on a win, so it picks the Win or Lose ad position.
+			// Set in SetResult on a win and cleared on a loss, so it picks the Win or Lose ad position.
 			if (MapMenuController.comingFromWin)
 				pribevoEngine.ShowInterstitial(AnalyticsAdPosition.Win);
 			else

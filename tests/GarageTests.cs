@@ -47,6 +47,13 @@ public class GarageTests {
 		Assert.Contains("PlayLabel: PLAY", restart[4]);
 		Assert.DoesNotContain("CarLock2", restart[4]);
 		Assert.Contains("PlayerMoneyText: 12,000", restart[4]);
+
+		// Opened on a car too dear: the buy button still works for a cheaper one.
+		data = MainMenuTests.Saved("\"CarBo_0\":1,\"PlayerCarIndex\":3,\"PlayerCash\":9000");
+		run = Garage(data, "press ButtonPrevious", "wait 1.5", "press ButtonBuy", "show");
+		Assert.Contains("CarName: City Hatch", run[7]);
+		Assert.Contains("PlayLabel: PLAY", run[7]);
+		Assert.Contains("PlayerMoneyText: 1,000", run[7]);
 	}
 
 	[Fact]

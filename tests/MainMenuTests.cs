@@ -76,13 +76,15 @@ public class MainMenuTests {
 		Assert.Contains("TiltState: on", run[15]);
 		Assert.Contains("\"PlayerMusic\":0", GameRun.Saves(data));
 
-		string[] restart = After(GameRun.Play(data, "wait 0.6", "show", "press ButtonOptions", "show", "press Music", "press Accept", "show"));
+		string[] restart = After(GameRun.Play(data, "wait 0.6", "show", "press ButtonOptions", "show", "press Music", "press Cancel", "show",
+			"press ButtonOptions", "press Music", "press Accept", "show"));
 		Assert.Contains("MusicPlaying: silent", restart[2]);
 		Assert.DoesNotContain("SongTitle", restart[2]);
 		Assert.Contains("VibrationState: on", restart[4]);
 		Assert.Contains("KmhState: on", restart[4]);
-		Assert.Contains("MusicPlaying: playing", restart[7]);
-		Assert.Contains("SongTitle: ", restart[7]);
+		Assert.Contains("MusicPlaying: silent", restart[7]);
+		Assert.Contains("MusicPlaying: playing", restart[11]);
+		Assert.Contains("SongTitle: ", restart[11]);
 	}
 
 	[Fact]

@@ -64,6 +64,11 @@ public class MapMenuTests {
 		Assert.Contains("UnityAds: video watched", shown[1]);
 		Assert.Contains("scene: LoadingRace", shown[2]);
 		Assert.Contains("\"PlayerFuel\":3", GameRun.Saves(empty));
+
+		// A video closed early: the error dialog is open, so the back key closes nothing behind it.
+		shown = OnMap(Save("\"TutFirstRace\":1,\"PlayerFuel\":0"), "press ButtonPlay", "closevideo", "press FuelYes", "wait 1", "key escape", "wait 1", "show");
+		Assert.Contains("scene: MapMenu\n", shown[1]);
+		Assert.Contains("DialogVideoErrorText: The video did not finish.", shown[1]);
 	}
 
 	[Fact]

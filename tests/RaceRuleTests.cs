@@ -128,7 +128,7 @@ public class RaceRuleTests {
 		StartRace(LevelMode.Leaderboard);
 		GamePlayController gameplay = GameObject.Find("GameController").GetComponent<GamePlayController>();
 		UIManager ui = gameplay.GetComponent<UIManager>();
-		Assert.Equal(PlayerPrefsManager.leaderboardTimeIncrement[0], ui.TimeLeft);
+		Assert.Equal(PlayerPrefsManager.leaderboardTimeInitial[0], ui.TimeLeft);
 		Assert.Equal(PlayerPrefsManager.leaderboardCarsMin + PlayerPrefsManager.leaderboardCarsIncrease, Field<int>(gameplay, "levelTraffic"));
 		Engine.Run(6.5f);
 		float left = ui.TimeLeft;

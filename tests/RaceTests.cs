@@ -89,7 +89,7 @@ public class RaceTests {
 		Assert.Equal("RoadTwoWay", GameObject.Find("GameController").GetComponent<GamePlayController>().roadMaterial.mainTexture.name);
 
 		string leaderboard = Host(Played + ",\"MapStars_3\":1,\"PlayerLevelIndex\":6", ToRace, "wait 4", "show");
-		Assert.Contains("Time: 00:18.00", leaderboard);
+		Assert.Contains("Time: 00:25.00", leaderboard);
 		Assert.Null(GameObject.Find("ObjectAI_0"));
 		Assert.Equal(-1700f + PlayerPrefsManager.leaderboardDistanceCheckpoint, GameObject.Find("Checkpoint(Clone)").transform.position.z, 2);
 	}
@@ -311,7 +311,7 @@ public class RaceTests {
 		Assert.True(string.CompareOrdinal(Line(shown[8], "Time"), Line(shown[4], "Time")) > 0);
 		Assert.Equal(Line(shown[results - 1], "Time"), Line(shown[results], "TrialTime"));
 
-		shown = Shows(Save(Played + ",\"MapStars_3\":1,\"PlayerLevelIndex\":6"), 26f, "wait 6.2");
+		shown = Shows(Save(Played + ",\"MapStars_3\":1,\"PlayerLevelIndex\":6"), 33f, "wait 6.2");
 		results = Array.FindIndex(shown, s => s.Contains("Score: "));
 		Assert.True(string.CompareOrdinal(Line(shown[8], "Time"), Line(shown[4], "Time")) < 0);
 		Assert.Matches("Score: [0-9]+\\.[0-9][0-9] km", shown[results]);

@@ -66,7 +66,7 @@ public class ResultsTests {
 		string folder = Save(",\"PlayerLevelIndex\":3");
 		string[] shown = Race(folder, Win.Concat(new[] { "show" }).ToArray());
 		Assert.Contains("BossWon: Boss beaten!\nBossReward: $0\n", shown[1]);
-		Assert.Contains("PlayerMoneyText: 4,000", shown[1]);
+		Assert.Contains("PlayerMoneyText: 4,000\nPlayerStarsText: 1\n", shown[1]);
 		Assert.Contains("PlayGames: achievement achievement_5 at 100%", shown[0]);
 		Assert.Contains("\"MapStars_3\":1", GameRun.Saves(folder));
 
@@ -82,28 +82,30 @@ public class ResultsTests {
 	[Fact]
 	public void ALeaderboardRaceShowsTheDistanceSavesANewBestAndSubmitsIt() {
 		string folder = Save(",\"MapStars_3\":1,\"PlayerLevelIndex\":6,\"PlayerKMH\":0", "\"MapTimes_6\":0.2");
-		string[] shown = Race(folder, "wait 25", "show", "press LeaderboardScores");
+		string[] shown = Race(folder, "wait 35", "show", "press LeaderboardScores");
 		Assert.Contains("PlayGames: showing leaderboard leaderboard_0", shown[1]);
-		Assert.Contains("NewHighscore: New best!\nScore: 0.30 mi\nHighscore: 0.30 mi\n", shown[1]);
-		Assert.Contains("PlayGames: score 49 on leaderboard_0", shown[0]);
+		Assert.Contains("NewHighscore: New best!\nScore: 0.36 mi\nHighscore: 0.36 mi\n", shown[1]);
+		Assert.Contains("PlayGames: score 58 on leaderboard_0", shown[0]);
 		Assert.Contains("LeaderboardRetryCaption: Retry", shown[1]);
-		Assert.Contains("\"MapTimes_6\":0.48", GameRun.Saves(folder));
+		Assert.Contains("\"MapTimes_6\":0.575", GameRun.Saves(folder));
 
-		shown = Race(folder, "wait 25", "show");
+		shown = Race(folder, "wait 35", "show");
 		Assert.DoesNotContain("New best!", shown[1]);
-		Assert.Contains("\"MapTimes_6\":0.48", GameRun.Saves(folder));
+		Assert.Contains("\"MapTimes_6\":0.575", GameRun.Saves(folder));
 	}
 
 	[Fact]
 	public void EveryResultSavesSendsItsAnalyticsAndAchievementsAndShowsAnInterstitialAtTheMark() {
 		string folder = Save("");
 		// Each lost race counts about 16 s of play; the fourth result passes the 60 s mark.
-		string[] shown = GameRun.Play(folder, GameRun.ToRace.Concat(new[] { "wait 30", "press WonRestart", "wait 30", "press WonRestart", "wait 30",
-			"press WonRestart" }).Concat(Win).ToArray()).Split("> press WonRestart");
-		Assert.Contains("LevelLost_1/1\nPlayGames: achievement achievement_7 +1 steps\nPlayGames: achievement achievement_1 at 100%\n", shown[0]);
+		string[] shown = GameRun.Play(folder, GameRun.ToRace.Concat(Win).Concat(new[] { "press WonRestart", "wait 30", "press WonRestart", "wait 30",
+			"press WonRestart", "wait 30" }).ToArray()).Split("> press WonRestart");
+		Assert.Contains("LevelWin_1/1", shown[0]);
+		Assert.Contains("achievement_3 at 100%", shown[0]);
+		Assert.Contains("LevelLost_1/1\nPlayGames: achievement achievement_7 +1 steps\nPlayGames: achievement achievement_1 at 100%\n", shown[1]);
 		Assert.DoesNotContain("interstitial shown", string.Concat(shown.Take(3)));
-		Assert.Contains("LevelWin_1/1", shown[3]);
-		Assert.Contains("achievement_3 at 100%", shown[3]);
+		// A loss after the win and "Race again" shows the loss's interstitial.
+		Assert.Contains("InterstitialImpression/Lose/", shown[3]);
 		Assert.Contains("interstitial shown", shown[3]);
 
 		string menu = GameRun.Play(folder, "wait 1", "show");
