@@ -85,6 +85,9 @@ public static class Host {
 			case "closevideo":
 				AdNetworkDevice.CloseNextVideoEarly = true;
 				return;
+			case "clickad":
+				AdNetworkDevice.ClickNextInterstitial = true;
+				return;
 			default:
 				Console.WriteLine("unknown command: " + words[0]);
 				return;

@@ -98,13 +98,15 @@ public class GarageTests {
 		GameRun.Play(data, "wait 0.6", "friends 2", "press ButtonShareFacebook");
 		Assert.Contains("\"CarBo_1\":1", GameRun.Saves(data));
 
-		string[] run = Garage(MainMenuTests.Saved("\"PlayerCarIndex\":1"), "show", "press ButtonFacebookUnlock", "friends 1", "press Yes", "show",
+		string[] run = Garage(MainMenuTests.Saved("\"PlayerCarIndex\":1"), "show", "press ButtonFacebookUnlock", "friends 1", "press Yes", "key escape", "show",
 			"press Ok", "press ButtonFacebookUnlock", "friends 3", "press Yes", "wait 1", "show");
 		Assert.Contains("FacebookUnlockLabel", run[4]);
 		Assert.DoesNotContain("CarPriceBuy", run[4]);
-		Assert.Contains("DialogText: Invite at least two friends to unlock this car.", run[8]);
-		Assert.Contains("CarName: Social Coupe", run[14]);
-		Assert.Contains("PlayLabel: PLAY", run[14]);
+		// The error dialog is open: the back key does not leave the garage behind it.
+		Assert.Contains("CarName: Social Coupe", run[9]);
+		Assert.Contains("DialogText: Invite at least two friends to unlock this car.", run[9]);
+		Assert.Contains("CarName: Social Coupe", run[15]);
+		Assert.Contains("PlayLabel: PLAY", run[15]);
 	}
 
 	/// <summary>In this process, to read the object the map gets: the host's commands on the host's scenes.</summary>

@@ -50,9 +50,11 @@ public class PribevoEngineRuleTests {
 
 	[Fact]
 	public void ThePeriodicCheckRequestsANetworkWithNoAdReady() {
-		Start();
-		StartAppProvider.isStartAppReady = false;
-		GameRun.Type("wait 25");
+		PribevoEngine engine = Start("interstitialProviderOrder=StartApp").GetComponent<PribevoEngine>();
+		// Shown offline, StartApp's next ad fails to load.
+		GameRun.Type("network off");
+		engine.ShowInterstitial(AnalyticsAdPosition.Lose);
+		GameRun.Type("network on", "wait 25");
 		Assert.False(StartAppProvider.isStartAppReady);
 		GameRun.Type("wait 5");
 		Assert.True(StartAppProvider.isStartAppReady);

@@ -47,6 +47,8 @@ public class PribevoEngineTests {
 		string[] run = After(GameRun.Play(Save(), "wait 0.6", "key escape", "press Yes", "show"));
 		Assert.Contains("StartApp: interstitial shown\nApplication.Quit", run[3]);
 		Assert.Equal(4, run.Length);
+		string[] clicked = After(GameRun.Play(Save(), "wait 0.6", "clickad", "key escape", "press Yes"));
+		Assert.Contains("StartApp: interstitial clicked\nAnalytics: InterstitialClick/Exit/StartApp/1\nApplication.Quit", clicked[4]);
 		string[] off = After(GameRun.Play(Save(), Settings("showInterstitialOnExit=false"), "wait 0.6", "key escape", "press Yes"));
 		Assert.DoesNotContain("interstitial shown", off[3]);
 		Assert.Contains("Application.Quit", off[3]);

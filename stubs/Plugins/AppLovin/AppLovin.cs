@@ -1,11 +1,11 @@
-// Stand-in for the AppLovin SDK: every preload fills; a shown interstitial is closed at once; a rewarded video is watched to the end unless the person closes it early.
+// Stand-in for the AppLovin SDK: a preload fills while the device is online; a shown interstitial is closed at once; a rewarded video is watched to the end unless the person closes it early.
 using UnityEngine;
 
 /// <summary>
-/// One interstitial and one rewarded video preloaded at a time. What happens to a shown ad goes
-/// to the ad listener as an event name: "HIDDENINTER" (interstitial closed), "REWARDAPPROVED"
-/// (video watched to the end), "USERCLOSEDEARLY" (video closed early, see AdNetworkDevice),
-/// "REWARDFAILED" (no video loaded).
+/// One interstitial and one rewarded video preloaded at a time, each only while the device is
+/// online (Engine.Online). What happens to a shown ad goes to the ad listener as an event name:
+/// "HIDDENINTER" (interstitial closed), "REWARDAPPROVED" (video watched to the end),
+/// "USERCLOSEDEARLY" (video closed early, see AdNetworkDevice), "REWARDFAILED" (no video loaded).
 /// </summary>
 public static class AppLovin {
 	private static System.Action<string> adListener;
@@ -17,7 +17,7 @@ public static class AppLovin {
 	}
 
 	public static void PreloadInterstitial() {
-		isInterstitialLoaded = true;
+		isInterstitialLoaded = Engine.Online;
 	}
 
 	public static bool HasPreloadedInterstitial() {
@@ -33,7 +33,7 @@ public static class AppLovin {
 	}
 
 	public static void LoadRewardedInterstitial() {
-		isRewardedLoaded = true;
+		isRewardedLoaded = Engine.Online;
 	}
 
 	public static bool IsIncentInterstitialReady() {

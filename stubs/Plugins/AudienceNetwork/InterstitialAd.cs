@@ -1,10 +1,10 @@
-// Stand-in for Facebook Audience Network's interstitial: every request fills, and a shown ad is closed at once.
+// Stand-in for Facebook Audience Network's interstitial: a request fills while the device is online, and a shown ad is closed at once.
 using UnityEngine;
 
 namespace AudienceNetwork {
 	/// <summary>
-	/// One full-screen ad: LoadAd fills it and calls InterstitialAdDidLoad; Show shows it once and
-	/// calls InterstitialAdDidClose as the person closes it.
+	/// One full-screen ad: LoadAd fills it and calls InterstitialAdDidLoad while the device is online
+	/// (Engine.Online); Show shows it once and calls InterstitialAdDidClose as the person closes it.
 	/// </summary>
 	public class InterstitialAd {
 		public System.Action InterstitialAdDidLoad;
@@ -15,8 +15,8 @@ namespace AudienceNetwork {
 		}
 
 		public void LoadAd() {
-			isLoaded = true;
-			if (InterstitialAdDidLoad != null)
+			isLoaded = Engine.Online;
+			if (isLoaded && InterstitialAdDidLoad != null)
 				InterstitialAdDidLoad ();
 		}
 

@@ -7,9 +7,9 @@ using UnityEngine;
 namespace Facebook.Unity {
 
 	/// <summary>
-	/// Init completes at once; a login signs in a stand-in user; an invite answers with the friends
-	/// picked in the dialog, PickedFriends (set by the host or a test; empty means the person
-	/// cancelled the dialog).
+	/// Init completes at once; a login signs in a stand-in user; an invite answers on the next frame
+	/// with the friends picked in the dialog, PickedFriends (set by the host or a test; empty means
+	/// the person cancelled the dialog).
 	/// </summary>
 	public static class FB {
 
@@ -47,23 +47,26 @@ namespace Facebook.Unity {
 			}
 		}
 
-		/// <summary>Opens the invite dialog; the person picks PickedFriends.</summary>
+		/// <summary>Opens the invite dialog; the person picks PickedFriends, and the answer comes on the next frame.</summary>
 		public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds, int? maxRecipients, string data, string title, Action<IAppRequestResult> callback) {
-			string raw;
-			if (PickedFriends.Count == 0) {
-				Debug.Log("Facebook: invite cancelled");
-				raw = "{\"cancelled\":true}";
-			} else {
-				requestCount++;
-				Debug.Log("Facebook: invite sent to " + PickedFriends.Count + " friends");
-				raw = JsonSerializer.Serialize(new Dictionary<string, string> {
-					{ "request", requestCount.ToString() },
-					{ "to", string.Join(",", PickedFriends) }
-				});
-			}
-			if (callback != null) {
-				callback(new FacebookResult(raw));
-			}
+			List<string> picked = new List<string>(PickedFriends);
+			PluginCallbacks.Later(() => {
+				string raw;
+				if (picked.Count == 0) {
+					Debug.Log("Facebook: invite cancelled");
+					raw = "{\"cancelled\":true}";
+				} else {
+					requestCount++;
+					Debug.Log("Facebook: invite sent to " + picked.Count + " friends");
+					raw = JsonSerializer.Serialize(new Dictionary<string, string> {
+						{ "request", requestCount.ToString() },
+						{ "to", string.Join(",", picked) }
+					});
+				}
+				if (callback != null) {
+					callback(new FacebookResult(raw));
+				}
+			});
 		}
 	}
 }

@@ -1,10 +1,10 @@
-// Stand-in for Google Mobile Ads' interstitial: every request fills, and a shown ad is closed at once.
+// Stand-in for Google Mobile Ads' interstitial: a request fills while the device is online, and a shown ad is closed at once.
 using UnityEngine;
 
 namespace GoogleMobileAds.Api {
 	/// <summary>
-	/// One full-screen ad: LoadAd fills it, Show shows it once and fires OnAdClosed as the person
-	/// closes it.
+	/// One full-screen ad: LoadAd fills it while the device is online (Engine.Online), Show shows it
+	/// once and fires OnAdClosed as the person closes it.
 	/// </summary>
 	public class InterstitialAd {
 		public event System.Action OnAdClosed;
@@ -14,7 +14,7 @@ namespace GoogleMobileAds.Api {
 		}
 
 		public void LoadAd() {
-			isLoaded = true;
+			isLoaded = Engine.Online;
 		}
 
 		public bool IsLoaded() {

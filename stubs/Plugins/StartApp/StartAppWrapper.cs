@@ -1,10 +1,12 @@
-// Stand-in for the StartApp ad network's StartAppWrapper: interstitials that always fill.
+// Stand-in for the StartApp ad network's StartAppWrapper: interstitials that fill while the device is online, and that the person may click.
 using UnityEngine;
 
 namespace StartApp {
 
 	/// <summary>
-	/// Every ad request fills at once; a loaded interstitial, when shown, is displayed and closed at once.
+	/// An ad request fills at once while the device is online (Engine.Online) and fails while it is
+	/// offline. A loaded interstitial, when shown, is displayed and closed at once; one the person
+	/// clicks (AdNetworkDevice.ClickNextInterstitial) is clicked and then closed on the next frame.
 	/// </summary>
 	public static class StartAppWrapper {
 
@@ -24,8 +26,12 @@ namespace StartApp {
 		private static bool adLoaded;
 
 		public static void loadAd(AdEventListener listener) {
-			adLoaded = true;
-			listener.onReceiveAd();
+			adLoaded = Engine.Online;
+			if (adLoaded) {
+				listener.onReceiveAd();
+			} else {
+				listener.onFailedToReceiveAd();
+			}
 		}
 
 		public static void showAd(AdDisplayListener listener) {
@@ -36,7 +42,16 @@ namespace StartApp {
 			adLoaded = false;
 			Debug.Log("StartApp: interstitial shown");
 			listener.adDisplayed();
-			listener.adHidden();
+			if (AdNetworkDevice.ClickNextInterstitial) {
+				AdNetworkDevice.ClickNextInterstitial = false;
+				PluginCallbacks.Later(() => {
+					Debug.Log("StartApp: interstitial clicked");
+					listener.adClicked();
+					listener.adHidden();
+				});
+			} else {
+				listener.adHidden();
+			}
 		}
 	}
 }
