@@ -30,7 +30,12 @@ public static class GameRun {
 	public static readonly string[] ToMap = { "wait 1", "press ButtonGarage", "wait 1", "press ButtonPlay", "wait 0.5" };
 
 	/// <summary>From the game's start into the race of the level the map opens on.</summary>
-	public static readonly string[] ToRace = { "wait 1", "press ButtonGarage", "wait 1", "press ButtonPlay", "wait 0.5", "press ButtonPlay", "wait 1" };
+	public static readonly string[] ToRace = ToMap.Concat(new[] { "press ButtonPlay", "wait 1" }).ToArray();
+
+	/// <summary>Plays from the start into that race, then the commands; what was printed before and after each `show`.</summary>
+	public static string[] Race(string folder, params string[] commands) {
+		return Play(folder, ToRace.Concat(commands).ToArray()).Split("> show");
+	}
 
 	/// <summary>A new save folder as after earlier play: these ints, floats and strings ("key": value, ...).</summary>
 	public static string Saved(string ints, string floats = "", string strings = "") {

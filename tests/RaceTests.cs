@@ -11,8 +11,6 @@ using static GameRun;
 /// </summary>
 public class RaceTests {
 
-	static readonly string[] ToRace = Route();
-
 	/// <summary>From the start through the garage to the map (where the commands are typed), then play.</summary>
 	static string[] Route(params string[] onMap) {
 		return GameRun.ToMap.Concat(onMap).Concat(new[] { "press ButtonPlay", "wait 1" }).ToArray();
@@ -23,12 +21,7 @@ public class RaceTests {
 	}
 
 
-	/// <summary>Plays from the start into the selected level's race, then the commands; what was printed before and after each `show`.</summary>
-	static string[] Race(string folder, params string[] commands) {
-		return GameRun.Play(folder, ToRace.Concat(commands).ToArray()).Split("> show");
-	}
-
-	/// <summary>The same typed into the host in this process (as after a restart of the game); the race's objects stay to be looked at.</summary>
+	/// <summary>The route and commands typed into the host in this process (as after a restart of the game); the race's objects stay to be looked at.</summary>
 	static string Host(string ints, string[] path, params string[] commands) {
 		GameRun.StartHost(Save(ints));
 		return Type(path.Concat(commands).ToArray());

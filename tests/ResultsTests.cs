@@ -15,15 +15,10 @@ public class ResultsTests {
 	}
 
 
-	/// <summary>Plays from the start into the selected level's race, then the commands; what each `show` printed (0: before the first).</summary>
-	static string[] Race(string folder, params string[] commands) {
-		return GameRun.Play(folder, GameRun.ToRace.Concat(commands).ToArray()).Split("> show");
-	}
-
 	[Fact]
 	public void ARaceShowsThePlacePaysTheTiersNotYetEarnedAndAWastedCarEarnsNothing() {
 		string folder = Save(",\"MapStars_0\":1");
-		string[] shown = Race(folder, Win.Concat(new[] { "show" }).ToArray());
+		string[] shown = GameRun.Race(folder, Win.Concat(new[] { "show" }).ToArray());
 		Assert.Contains("Place: 1\nPlaceSuffix: st\n", shown[1]);
 		// One star earned before: its $100 is not paid again; $400 counts up to the saved balance.
 		Assert.Contains("PlayerMoneyText: 1,650\nPlayerStarsText: 3\n", shown[1]);
@@ -33,7 +28,7 @@ public class ResultsTests {
 		Assert.Contains("\"MapStars_0\":3", GameRun.Saves(folder));
 
 		folder = Save("");
-		shown = Race(folder, "wait 6.2", "hold Left", "wait 4", "hold Brake", "wait 40", "show");
+		shown = GameRun.Race(folder, "wait 6.2", "hold Left", "wait 4", "hold Brake", "wait 40", "show");
 		Assert.Contains("Wasted: Wasted!", shown[1]);
 		Assert.Contains("Place: \n", shown[1]);
 		Assert.Contains("PlayerMoneyText: 1,250\nPlayerStarsText: 0\n", shown[1]);
@@ -45,7 +40,7 @@ public class ResultsTests {
 	[Fact]
 	public void ATimeTrialGivesStarsForTheTimeDrivenAndSavesItAndRunsOutPastTheThirdTime() {
 		string folder = Save(",\"PlayerLevelIndex\":1");
-		string[] shown = Race(folder, "wait 30", "show");
+		string[] shown = GameRun.Race(folder, "wait 30", "show");
 		Assert.Contains("TrialTime: 00:10.20\nTrialTimeFirst: 00:55.00\nTrialTimeSecond: 00:59.00\nTrialTimeThird: 01:03.00\n", shown[1]);
 		Assert.Contains("PlayerMoneyText: 1,850\nPlayerStarsText: 3\n", shown[1]);
 		Assert.Contains("\"MapStars_1\":3", GameRun.Saves(folder));
@@ -53,7 +48,7 @@ public class ResultsTests {
 
 		// Braked to a stop: the clock passes 01:03 and the trial is lost.
 		folder = Save(",\"PlayerLevelIndex\":1");
-		shown = Race(folder, "wait 8", "hold Brake", "wait 70", "show");
+		shown = GameRun.Race(folder, "wait 8", "hold Brake", "wait 70", "show");
 		Assert.Contains("TrialTime: Time's Up!", shown[1]);
 		Assert.Contains("PlayerMoneyText: 1,250\nPlayerStarsText: 0\n", shown[1]);
 		Assert.Contains("LostRetryCaption: Retry", shown[1]);
@@ -64,17 +59,17 @@ public class ResultsTests {
 	[Fact]
 	public void ABossRaceWonPaysItsStarAndRewardOnce() {
 		string folder = Save(",\"PlayerLevelIndex\":3");
-		string[] shown = Race(folder, Win.Concat(new[] { "show" }).ToArray());
+		string[] shown = GameRun.Race(folder, Win.Concat(new[] { "show" }).ToArray());
 		Assert.Contains("BossWon: Boss beaten!\nBossReward: $0\n", shown[1]);
 		Assert.Contains("PlayerMoneyText: 4,000\nPlayerStarsText: 1\n", shown[1]);
 		Assert.Contains("PlayGames: achievement achievement_5 at 100%", shown[0]);
 		Assert.Contains("\"MapStars_3\":1", GameRun.Saves(folder));
 
-		shown = Race(folder, Win.Concat(new[] { "show" }).ToArray());
+		shown = GameRun.Race(folder, Win.Concat(new[] { "show" }).ToArray());
 		Assert.Contains("BossWon: Boss beaten!\nBossReward: $0\n", shown[1]);
 		Assert.Contains("\"PlayerCash\":4000", GameRun.Saves(folder));
 
-		shown = Race(Save(",\"PlayerLevelIndex\":3"), "wait 60", "show");
+		shown = GameRun.Race(Save(",\"PlayerLevelIndex\":3"), "wait 60", "show");
 		Assert.Contains("BossLost: Boss lost\nBossReward: $2,750\n", shown[1]);
 		Assert.Contains("LostHomeCaption: Map", shown[1]);
 	}
@@ -82,14 +77,14 @@ public class ResultsTests {
 	[Fact]
 	public void ALeaderboardRaceShowsTheDistanceSavesANewBestAndSubmitsIt() {
 		string folder = Save(",\"MapStars_3\":1,\"PlayerLevelIndex\":6,\"PlayerKMH\":0", "\"MapTimes_6\":0.2");
-		string[] shown = Race(folder, "wait 35", "show", "press LeaderboardScores");
+		string[] shown = GameRun.Race(folder, "wait 35", "show", "press LeaderboardScores");
 		Assert.Contains("PlayGames: showing leaderboard leaderboard_0", shown[1]);
 		Assert.Contains("NewHighscore: New best!\nScore: 0.36 mi\nHighscore: 0.36 mi\n", shown[1]);
 		Assert.Contains("PlayGames: score 58 on leaderboard_0", shown[0]);
 		Assert.Contains("LeaderboardRetryCaption: Retry", shown[1]);
 		Assert.Contains("\"MapTimes_6\":0.575", GameRun.Saves(folder));
 
-		shown = Race(folder, "wait 35", "show");
+		shown = GameRun.Race(folder, "wait 35", "show");
 		Assert.DoesNotContain("New best!", shown[1]);
 		Assert.Contains("\"MapTimes_6\":0.575", GameRun.Saves(folder));
 	}
@@ -116,7 +111,7 @@ public class ResultsTests {
 	[Fact]
 	public void AVideoOnTheResultsPaysAndSavesUpToTheSessionLimitAndClosedEarlyShowsTheError() {
 		string folder = Save("");
-		string[] shown = Race(folder, "wait 30", "show", "closevideo", "press VideoForMoney", "wait 1", "show", "press ErrorOk",
+		string[] shown = GameRun.Race(folder, "wait 30", "show", "closevideo", "press VideoForMoney", "wait 1", "show", "press ErrorOk",
 			"press VideoForMoney", "wait 1", "show", "press VideoForMoney", "wait 1", "press VideoForMoney", "wait 1", "press VideoForMoney", "wait 1", "show");
 		Assert.Contains("VideoMoney: $500", shown[1]);
 		Assert.Contains("DialogVideoErrorText: The video did not finish.", shown[2]);
@@ -131,7 +126,7 @@ public class ResultsTests {
 	[Fact]
 	public void TheButtonsGoHomeThroughTheLoadingMapOrRestartForOneFuel() {
 		string folder = Save(",\"PlayerFuel\":2");
-		string[] shown = Race(folder, "wait 30", "press WonRestart", "wait 30", "show", "press WonRestart", "wait 1", "show", "press WonContinue", "wait 0.1", "show", "wait 3", "show");
+		string[] shown = GameRun.Race(folder, "wait 30", "press WonRestart", "wait 30", "show", "press WonRestart", "wait 1", "show", "press WonContinue", "wait 0.1", "show", "wait 3", "show");
 		Assert.Contains("LevelLost_1/1", shown[0].Split("press WonRestart")[1]);
 		Assert.Contains("DialogFuelText: Out of fuel. Watch a video for fuel?", shown[2]);
 		Assert.Contains("scene: LoadingMap", shown[3]);
