@@ -157,7 +157,7 @@ public class CameraBehaviour :MonoBehaviour
 
         // Turns the camera's current world position into an offset from the player, so the blend
         // starts exactly where the camera is.
-        posX = playerTransform.position.x - myTransform.position.x;
+        posX = myTransform.position.x - playerTransform.position.x;
         posY = myTransform.position.y - playerTransform.position.y;
 
         if (playerTransform.position.z > myTransform.position.z)

@@ -72,11 +72,12 @@ public class FacebookMainScript : MonoBehaviour {
 	}
 	private void LogCallback(IAppRequestResult response) {
 		PribevoEngine.PostDebug("LogCallbackResponse: " + response.RawResult);
-		int contactsInvited = 1;
+		int contactsInvited = 0;
 		JSONObject json = new JSONObject(response.RawResult, -2, false, false);
-		for (int i=0; i<json.list.Count; i++) {
+		for (int i=0; json.list != null && i<json.list.Count; i++) {
 			string key = json.keys[i];
 			if (key == "to") {
+				contactsInvited = 1;
 				JSONObject myObj = json.list[i];
 				string sendFriendsCommas = myObj.ToString();
 				for (int j=0; j<sendFriendsCommas.Length; j++) {

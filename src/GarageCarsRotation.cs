@@ -192,7 +192,7 @@ public class GarageCarsRotation : MonoBehaviour {
 					carAutoRotationSpeedActual = carAutoRotationSpeed;
 				}
 			}
-			garageScript.CarCylinders[garageScript.CarSelected].transform.Rotate(0, carAutoRotationSpeed * Time.deltaTime, 0);
+			garageScript.CarCylinders[garageScript.CarSelected].transform.Rotate(0, carAutoRotationSpeedActual * Time.deltaTime, 0);
 		}
 		else
 		{

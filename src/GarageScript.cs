@@ -221,7 +221,8 @@ public class GarageScript : MonoBehaviour
             directionalLight.intensity = lightLocked;
         }
 
-		// Only the selected cylinder starts raised. The others keep their scene height.
+		// Only the selected cylinder starts raised: cylinder 0, raised in the scene, is lowered first.
+		carCylinders[0].transform.position = new Vector3(carCylinders[0].transform.position.x, cylinderPositionDown, carCylinders[0].transform.position.z);
 		carCylinders[carSelected].transform.position = new Vector3(
             carCylinders[carSelected].transform.position.x,
 			cylinderPositionUp,

@@ -154,6 +154,7 @@ public class LevelObject : MonoBehaviour
 
 		if(levelMode != LevelMode.Leaderboard)
 		{
+			LeanTween.cancel(SelectorMainTransform.gameObject);
 			LeanTween.scale(selectorTransform.gameObject, initialScaleSelector * 1.6f, 0.3f);
 			LeanTween.rotateAround(SelectorMainTransform.gameObject, Vector3.up, 360, 2f).setLoopClamp();
 		}

@@ -22,6 +22,7 @@ public class MoreGamesRetriever : MonoBehaviour {
 	private List<string> descriptionList = new List<string>();
 	private List<string> idList = new List<string>();
 	private List<RectTransform> offersTransform = new List<RectTransform>();
+	private WWW www;
 
 	private void Awake() {
 		windowContainer.SetActive(false);
@@ -32,7 +33,7 @@ public class MoreGamesRetriever : MonoBehaviour {
 			ClosedWithError = false;
 			ClosedWithListEmpty = false;
 			IsActivated = true;
-			WWW www = new WWW(PribevoEngine.OfferwallURL);
+			www = new WWW(PribevoEngine.OfferwallURL);
 			StartCoroutine(WaitForRequest(www));
 		}
 	}
@@ -42,6 +43,13 @@ public class MoreGamesRetriever : MonoBehaviour {
 	private void Update() {
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			ButtonExit();
+		}
+	}
+	// However the window goes (a scene change too), the one that made the request frees it and the flag.
+	private void OnDestroy() {
+		if (www != null) {
+			IsActivated = false;
+			www.Dispose();
 		}
 	}
 	private IEnumerator WaitForRequest(WWW www) {
@@ -60,7 +68,8 @@ public class MoreGamesRetriever : MonoBehaviour {
 			if (key == "offerwall") {
 				JSONObject myOfferWall = jsonMainObj.list[i];
 				if (myOfferWall.list.Count <= 0) {
-					break;
+					OnVoidOfferWallQuit();
+					return;
 				} else {
 					for (int j=0; j<myOfferWall.list.Count; j++) {
 						JSONObject myOffer = myOfferWall.list[j];

@@ -142,10 +142,11 @@ public class MusicController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Leaves isPaused unchanged, so a stop after a pause keeps Update from advancing the track.
+	/// Sets isPaused, so Update does not read the stop as the end of a track and start the next one.
 	/// </summary>
 	public void Stop() {
 		if (musicSource.isPlaying) {
+			isPaused = true;
 			musicSource.Stop ();
 		}
 	}

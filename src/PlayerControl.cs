@@ -238,7 +238,7 @@ public class PlayerControl : MonoBehaviour
 					playerEngine.ActivateBrakes();
 				}
             }
-            else if (isBreaking && !value)
+            else if (isBreaking && (!value || IsExploding))
             {
 				wheelLeftMark.StopMarking ();
 				wheelRightMark.StopMarking ();

@@ -291,8 +291,8 @@ public class PribevoEngineAds : MonoBehaviour {
 				for (int i = 0; i < videoRewardProviderOrder.Length; i++) {
 					switch (videoRewardProviderOrder [i]) {
 						case VideoRewardProvider.UnityAds:
-							if (unityAdsProvider.CheckReady ()) {
-								// Counts this show against the cap checked in
+							if (videoRewardLimitationUnity < videoRewardLimitation && unityAdsProvider.CheckReady ()) {
+								// Counts this show against the cap checked above and in
 								// CheckVideoRewardAvailable. The counters start at 0 for each
 								// instance and are not saved to prefs.
 								videoRewardLimitationUnity++;
@@ -305,7 +305,7 @@ public class PribevoEngineAds : MonoBehaviour {
 							}
 							break;
 						case VideoRewardProvider.AppLovin:
-							if (appLovinProvider.CheckVideoRewardReady ()) {
+							if (videoRewardLimitationAppLovin < videoRewardLimitation && appLovinProvider.CheckVideoRewardReady ()) {
 								videoRewardLimitationAppLovin++;
 								VideoRewardStatus = VideoRewardResult.Showing;
 								appLovinProvider.ShowVideoReward (_flowPosition);

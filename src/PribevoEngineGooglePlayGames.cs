@@ -57,6 +57,10 @@ public class PribevoEngineGooglePlayGames : MonoBehaviour {
 		if (finalAmount > 0) {
 			PlayGamesPlatform.Instance.IncrementAchievement(achivementsID[_achievementIndex], finalAmount, (bool success) => {
 				wasSuccess = success;
+				if (success && achivementsProgressPending[_achievementIndex] == finalAmount) {
+					achivementsProgressPending[_achievementIndex] = 0;
+					PlayerPrefs.SetInt("PribevoEngine_achievProg_" + _achievementIndex, 0);
+				}
 			});
 			if (!wasSuccess) {
 				achivementsProgressPending[_achievementIndex] = finalAmount;

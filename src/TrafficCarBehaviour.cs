@@ -486,7 +486,7 @@ public class TrafficCarBehaviour : MonoBehaviour {
 	
 	/// <summary>
 	/// If another traffic car is within 5 units straight ahead, this car is turned into a physics
-	/// body before contact. It stays upright and keeps its height.
+	/// body before contact, once. It stays upright and keeps its height.
 	/// </summary>
 	void CheckTrafficDisaster () {
 		
@@ -496,7 +496,7 @@ public class TrafficCarBehaviour : MonoBehaviour {
 		
 		if (Physics.Raycast(rayPosition, transform.forward, out rayMiddle, 5)) {
 			
-			if (rayMiddle.collider.gameObject.tag == "trafficCar") {
+			if (rayMiddle.collider.gameObject.tag == "trafficCar" && GetComponent<Rigidbody>() == null) {
 				
 				Rigidbody tempBody = gameObject.AddComponent<Rigidbody>();
     		    tempBody.isKinematic = false;
@@ -691,6 +691,10 @@ public class TrafficCarBehaviour : MonoBehaviour {
 			somethingInFront = true;
 		} else {
 
+			// Nothing ahead: the brakes are let go, so the car accelerates back to its cruise speed.
+			isBreaking = false;
+			isBreakingEmergency = false;
+			TurnBrakeLights(false);
 			speedTarget = speedOriginal;
 			somethingInFront = false;
 		}

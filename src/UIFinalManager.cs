@@ -398,7 +398,8 @@ public class UIFinalManager : MonoBehaviour
 		playerMoney = PlayerPrefsManager.PlayerMoney;
 		playerMoneyText.text = playerMoney.ToString("###,###,##0");
 
-		if (sceneTransitionOptions.levelMode == LevelMode.TimeTrial)
+		// Only a finished trial that beats the stored time (0 when none) is kept.
+		if (sceneTransitionOptions.levelMode == LevelMode.TimeTrial && _result == 0 && (PlayerPrefsManager.LevelTime[sceneTransitionOptions.levelIndex] <= 0 || uiManager.TimeLeft < PlayerPrefsManager.LevelTime[sceneTransitionOptions.levelIndex]))
 		{
 			PlayerPrefsManager.LevelTime[sceneTransitionOptions.levelIndex] = uiManager.TimeLeft;
 		}

@@ -98,15 +98,18 @@ public class GarageTests {
 		GameRun.Play(data, "wait 0.6", "friends 2", "press ButtonShareFacebook");
 		Assert.Contains("\"CarBo_1\":1", GameRun.Saves(data));
 
-		string[] run = Garage(MainMenuTests.Saved("\"PlayerCarIndex\":1"), "show", "press ButtonFacebookUnlock", "friends 1", "press Yes", "key escape", "show",
-			"press Ok", "press ButtonFacebookUnlock", "friends 3", "press Yes", "wait 1", "show");
+		string[] run = Garage(MainMenuTests.Saved("\"PlayerCarIndex\":1"), "show", "press ButtonFacebookUnlock", "press Yes", "wait 0.1", "show",
+			"press ButtonFacebookUnlock", "friends 1", "press Yes", "key escape", "show", "press Ok", "press ButtonFacebookUnlock", "friends 3", "press Yes", "wait 1", "show");
 		Assert.Contains("FacebookUnlockLabel", run[4]);
 		Assert.DoesNotContain("CarPriceBuy", run[4]);
+		// A cancelled invite invites nobody: no dialog, nothing counted.
+		Assert.Contains("Facebook: invite cancelled\nAnalytics: BehaviourInteraction/General/FacebookInviteCar/0", run[6]);
+		Assert.DoesNotContain("DialogText", run[8]);
 		// The error dialog is open: the back key does not leave the garage behind it.
-		Assert.Contains("CarName: Social Coupe", run[9]);
-		Assert.Contains("DialogText: Invite at least two friends to unlock this car.", run[9]);
-		Assert.Contains("CarName: Social Coupe", run[15]);
-		Assert.Contains("PlayLabel: PLAY", run[15]);
+		Assert.Contains("CarName: Social Coupe", run[13]);
+		Assert.Contains("DialogText: Invite at least two friends to unlock this car.", run[13]);
+		Assert.Contains("CarName: Social Coupe", run[19]);
+		Assert.Contains("PlayLabel: PLAY", run[19]);
 	}
 
 	/// <summary>In this process, to read the object the map gets: the host's commands on the host's scenes.</summary>

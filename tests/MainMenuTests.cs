@@ -170,6 +170,11 @@ public class MainMenuTests {
 			Assert.DoesNotContain("Offer", run[7]);
 			Assert.DoesNotContain("DialogText", run[7]);
 
+			// Left open when the scene changed, the window opens again on the next visit.
+			string[] again = After(GameRun.Play(GameRun.Saved(GameRun.Played), list, "wait 0.6", "press ButtonMore", "wait 0.1", "press ButtonGarage", "wait 1", "press ButtonPlay",
+				"wait 0.5", "press ButtonHome", "wait 2", "press ButtonMainMenu", "wait 2", "press ButtonMore", "wait 0.1", "show"));
+			Assert.Contains("OfferTitle: Drift King", again[14]);
+
 			foreach (string wrong in new string[] { "empty", "missing" }) {
 				list["OFFERWALL_URL"] = address + wrong;
 				string[] closed = After(GameRun.Play(GameRun.NewDataFolder(), list, "wait 0.6", "press ButtonMore", "wait 0.1", "show"));

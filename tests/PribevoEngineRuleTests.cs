@@ -84,6 +84,16 @@ public class PribevoEngineRuleTests {
 	}
 
 	[Fact]
+	public void AVideoNetworkAtItsCapIsPassedOverWhenItStandsFirst() {
+		GameObject engineObject = Start("videoRewardLimitation=1");
+		PribevoEngine engine = engineObject.GetComponent<PribevoEngine>();
+		Assert.Contains("UnityAds: video watched", GameRun.Printed(() => engine.ShowVideoReward(AnalyticsAdPosition.VideoRewardMoney)));
+		engineObject.GetComponent<PribevoEngineAds>().videoRewardProviderOrder = new[] { VideoRewardProvider.UnityAds, VideoRewardProvider.AppLovin };
+		Assert.True(engine.CheckVideoRewardAvailable());
+		Assert.Contains("AppLovin: video watched", GameRun.Printed(() => engine.ShowVideoReward(AnalyticsAdPosition.VideoRewardMoney)));
+	}
+
+	[Fact]
 	public void QuittingWaitsForAnOpenWindowAndSkipsAdmobAndUnityAds() {
 		PribevoEngine engine = Start("interstitialProviderOrder=Admob,UnityAds").GetComponent<PribevoEngine>();
 		GameRun.Type("press ButtonRate");
@@ -111,8 +121,12 @@ public class PribevoEngineRuleTests {
 		Assert.Equal("press ButtonAchievements\nPlayGames: showing achievements\n", screens[2]);
 
 		engine.IncrementAchievement(2, 1);
+		GameRun.Type("wait 0.1");
 		Assert.Equal(4, PlayGamesPlatform.Increments["achievement_2"]);
 		Assert.Equal(0, PlayerPrefs.GetInt("PribevoEngine_achievProg_2"));
+		// The service's answer came a frame later: what it took is not sent again.
+		engine.IncrementAchievement(2, 1);
+		Assert.Equal(5, PlayGamesPlatform.Increments["achievement_2"]);
 	}
 
 	[Fact]

@@ -83,9 +83,11 @@ public class PribevoEngineTests {
 		Assert.Contains("PlayGames: not signed in, achievement achievement_7 +1 steps not sent", signedOut);
 		Assert.Contains("\"PribevoEngine_achievProg_7\":1", GameRun.Saves(data));
 
-		string[] run = After(GameRun.Play(data, GameRun.ToMap));
+		string[] run = After(GameRun.Play(data, GameRun.ToRace));
 		Assert.Contains("PlayGames: signed in", run[0]);
 		Assert.Contains("PlayGames: achievement achievement_7 +1 steps", run[5]);
+		// Sent once: nothing is left pending to send again.
+		Assert.Contains("\"PribevoEngine_achievProg_7\":0", GameRun.Saves(data));
 	}
 
 	[Fact]

@@ -90,6 +90,38 @@ public class RaceRuleTests {
 		Assert.Equal(gone.GetComponent<TrafficCarBehaviour>().isHeavyCar ? heavyBefore - 1 : heavyBefore, gameplay.actualHeavyIndex.Count);
 	}
 
+	/// <summary>A light traffic car driving on a free lane of its own at x = 500, this far ahead of the player.</summary>
+	static TrafficCarBehaviour Traffic(float z) {
+		z += Player().transform.position.z;
+		GamePlayController gameplay = GameObject.Find("GameController").GetComponent<GamePlayController>();
+		TrafficCarBehaviour car = ((GameObject)UnityEngine.Object.Instantiate(gameplay.trafficCars[0], new Vector3(500f, 0f, z), Quaternion.identity)).GetComponent<TrafficCarBehaviour>();
+		car.LoadData(UI(), gameplay, Player(), gameplay.streetPositionsOneWay, 0, true);
+		return car;
+	}
+
+	static void Call(TrafficCarBehaviour car, string method) {
+		typeof(TrafficCarBehaviour).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(car, null);
+	}
+
+	[Fact]
+	public void TrafficBrakesForTheCarAheadEasesOffWhenTheLaneClearsAndStopsRightBehindAWreck() {
+		StartRace(LevelMode.Race);
+		TrafficCarBehaviour car = Traffic(100f), ahead = Traffic(125f);
+		Call(car, "CheckForward");
+		Assert.True(car.IsBreaking);
+		ahead.transform.position += new Vector3(400f, 0f, 0f);
+		Call(car, "CheckForward");
+		Engine.Step();
+		Assert.Equal(Math.Min(car.SpeedOriginal, 35f + 3f * Time.deltaTime), car.SpeedActual, 3);
+
+		// A wreck 0.2 units ahead, checked twice: the car turns into a body once.
+		ahead.transform.position = car.transform.position + new Vector3(0f, 0f, 9.2f);
+		ahead.gameObject.AddComponent<Rigidbody>();
+		Call(car, "CheckTrafficDisaster");
+		Call(car, "CheckTrafficDisaster");
+		Assert.False(car.MyCollider.enabled);
+	}
+
 	[Fact]
 	public void ArmourTakesItsShareOffEachHit() {
 		StartRace(LevelMode.Race);

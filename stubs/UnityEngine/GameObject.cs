@@ -38,8 +38,9 @@ namespace UnityEngine {
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		/// <summary>Adds a component; on an active scene object outside scene building it wakes at once.</summary>
+		/// <summary>Adds a component; on an active scene object outside scene building it wakes at once. As in the engine, a second Rigidbody is refused (null).</summary>
 		public Component AddComponent(Type type) {
+			if (type == typeof(Rigidbody) && GetComponent<Rigidbody>() != null) return null;
 			if (type == typeof(RectTransform) || (type.Namespace == "UnityEngine.UI" && !(tr is RectTransform))) {
 				if (!(tr is RectTransform)) ReplaceTransform(new RectTransform());
 				if (type == typeof(RectTransform)) return tr;

@@ -2,21 +2,23 @@
 using System;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
-	/// <summary>Downloads the address in the background from construction; text, bytes, error and texture when done.</summary>
-	public sealed class WWW {
+	/// <summary>Downloads the address in the background from construction; text, bytes, error and texture when done; Dispose stops it.</summary>
+	public sealed class WWW : IDisposable {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task task;
+		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		byte[] data;
 		string failure;
 
 		public WWW(string url) {
 			task = Task.Run(async () => {
 				try {
-					HttpResponseMessage r = await client.GetAsync(url);
-					data = await r.Content.ReadAsByteArrayAsync();
+					HttpResponseMessage r = await client.GetAsync(url, cancel.Token);
+					data = await r.Content.ReadAsByteArrayAsync(cancel.Token);
 					if (!r.IsSuccessStatusCode) failure = (int)r.StatusCode + " " + r.ReasonPhrase;
 				} catch (Exception e) {
 					failure = e.Message;
@@ -25,6 +27,9 @@ namespace UnityEngine {
 		}
 
 		internal void WaitDone() { task.Wait(); }
+
+		/// <summary>Stops a download still running.</summary>
+		public void Dispose() { cancel.Cancel(); }
 
 		public bool isDone { get { return task.IsCompleted; } }
 		public string error { get { WaitDone(); return failure; } }

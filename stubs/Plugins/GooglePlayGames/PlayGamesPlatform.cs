@@ -100,9 +100,10 @@ namespace GooglePlayGames {
 			return ok;
 		}
 
+		/// <summary>The service's answer reaches the callback on the engine's next frame.</summary>
 		private static void Answer(Action<bool> callback, bool ok) {
 			if (callback != null) {
-				callback(ok);
+				PluginCallbacks.Later(() => callback(ok));
 			}
 		}
 	}
