@@ -44,6 +44,10 @@ public class RaceRuleTests {
 		return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 	}
 
+	static void Call(object owner, string method) {
+		owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, null);
+	}
+
 	static UIManager UI() {
 		return GameObject.Find("GameController").GetComponent<UIManager>();
 	}
@@ -70,11 +74,10 @@ public class RaceRuleTests {
 	public void TrafficTopsUpInBatchesWithAtMostTwoHeavyOfDifferentKinds() {
 		StartRace(LevelMode.Race);
 		GamePlayController gameplay = GameObject.Find("GameController").GetComponent<GamePlayController>();
-		MethodInfo generate = typeof(GamePlayController).GetMethod("GenerateTrafficCars", BindingFlags.NonPublic | BindingFlags.Instance);
 		List<GameObject> traffic = Field<List<GameObject>>(gameplay, "trafficCarsArray");
 		int before = 0;
 		for (int batch = 0; batch < 30; batch++) {
-			generate.Invoke(gameplay, null);
+			Call(gameplay, "GenerateTrafficCars");
 			Assert.InRange(traffic.Count, before, Math.Min(12, before + 2));
 			List<TrafficCarBehaviour> heavy = traffic.Select(t => t.GetComponent<TrafficCarBehaviour>()).Where(t => t.isHeavyCar).ToList();
 			Assert.InRange(heavy.Count, 0, 2);
@@ -97,10 +100,6 @@ public class RaceRuleTests {
 		TrafficCarBehaviour car = ((GameObject)UnityEngine.Object.Instantiate(gameplay.trafficCars[0], new Vector3(500f, 0f, z), Quaternion.identity)).GetComponent<TrafficCarBehaviour>();
 		car.LoadData(UI(), gameplay, Player(), gameplay.streetPositionsOneWay, 0, true);
 		return car;
-	}
-
-	static void Call(TrafficCarBehaviour car, string method) {
-		typeof(TrafficCarBehaviour).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(car, null);
 	}
 
 	[Fact]
