@@ -196,13 +196,14 @@ public class TrafficCarBehaviour : MonoBehaviour {
 				
 				// isBreaking is checked first, so when both brake flags are set the normal brake
 				// rate is used, not the emergency rate.
-				if (isBreaking) {
+				// A target above the actual speed is reached by accelerating, even while braking.
+				if (isBreaking && speedActual > speedTarget) {
 					
 					speedActual -= speedChangeBrake * Time.deltaTime;
 					if (speedActual < speedTarget) {
 						speedActual = speedTarget;
 					}
-				} else if (isBreakingEmergency) {
+				} else if (isBreakingEmergency && speedActual > speedTarget) {
 					
 					speedActual -= speedChangeBrakeEmergency * Time.deltaTime;
 					if (speedActual < speedTarget) {

@@ -108,10 +108,20 @@ public class RaceRuleTests {
 		TrafficCarBehaviour car = Traffic(100f), ahead = Traffic(125f);
 		Call(car, "CheckForward");
 		Assert.True(car.IsBreaking);
-		ahead.transform.position += new Vector3(400f, 0f, 0f);
+		// The car ahead pulls away past the safe distance: the braking car speeds up again at its own rate.
+		for (int i = 0; i < 3; i++) {
+			Engine.Step();
+		}
+		float slowed = car.SpeedActual;
+		ahead.transform.position += new Vector3(0f, 0f, 100f);
 		Call(car, "CheckForward");
 		Engine.Step();
-		Assert.Equal(Math.Min(car.SpeedOriginal, 35f + 3f * Time.deltaTime), car.SpeedActual, 3);
+		Assert.Equal(slowed + 3f * Time.deltaTime, car.SpeedActual, 3);
+		ahead.transform.position += new Vector3(400f, 0f, 0f);
+		Call(car, "CheckForward");
+		Assert.False(car.IsBreaking);
+		Engine.Step();
+		Assert.Equal(Math.Min(car.SpeedOriginal, slowed + 6f * Time.deltaTime), car.SpeedActual, 3);
 
 		// A wreck 0.2 units ahead, checked twice: the car turns into a body once.
 		ahead.transform.position = car.transform.position + new Vector3(0f, 0f, 9.2f);
