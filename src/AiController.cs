@@ -85,19 +85,19 @@ public class AiController : MonoBehaviour
     public void CheckStatus(AiControl _controlCalling)
     {
         // Absolute z gap to the player; stays 0 when both are level, which counts as in range.
-        float myPos = 0;
+        float distanceToPlayer = 0;
         if (myTransform.position.z > playerTransform.position.z)
         {
-            myPos = myTransform.position.z - playerTransform.position.z; //cpu on top of the player
+            distanceToPlayer = myTransform.position.z - playerTransform.position.z; //cpu on top of the player
         }
         else if (myTransform.position.z < playerTransform.position.z)
         {
-            myPos = playerTransform.position.z - myTransform.position.z; //cpu below the player
+            distanceToPlayer = playerTransform.position.z - myTransform.position.z; //cpu below the player
         }
         // Beyond 1500 units the car stops steering and only gets a speed multiplier. Ahead uses
         // SpeedMultiplierAhead, behind uses SpeedMultiplierBehind. Inside range the multiplier
         // goes back to 1.
-        if (myPos > distanceToActivate)
+        if (distanceToPlayer > distanceToActivate)
         {
             if (myTransform.position.z > playerTransform.position.z)
             {

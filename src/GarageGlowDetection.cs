@@ -19,8 +19,8 @@ public class GarageGlowDetection : MonoBehaviour {
 	public Transform cameraTransform;
 
 	// debug
-	private bool isLeftHittedDebug;
-	private bool isRightHittedDebug;
+	private bool isLeftVisibleDebug;
+	private bool isRightVisibleDebug;
 
 	void Awake () {
 		Renderer rend = gameObject.GetComponent<Renderer>();
@@ -45,25 +45,25 @@ public class GarageGlowDetection : MonoBehaviour {
 
 		if ( cameraTransform != null ) {
 	
-			bool lTemp = false;
-			bool rTemp = false;
+			bool leftVisible = false;
+			bool rightVisible = false;
 
 			// No hit on the line means an unobstructed view to that cube.
 			if ( !Physics.Linecast(cubeLeft.position,cameraTransform.position) ) {
-				lTemp = true;
+				leftVisible = true;
 			} 
 			
 			if ( !Physics.Linecast(cubeRight.position,cameraTransform.position) ) {
-				rTemp = true;
+				rightVisible = true;
 			}
 			
-			isLeftHittedDebug = lTemp;
-			isRightHittedDebug = rTemp;
+			isLeftVisibleDebug = leftVisible;
+			isRightVisibleDebug = rightVisible;
 
 			float glowActual = glowMaterial.GetFloat("_MKGlowPower");
 			float glowEnd = 0.0f;
 
-			if ( rTemp && lTemp ) {
+			if ( rightVisible && leftVisible ) {
 				glowEnd = defaultValueGlow;
 			} else {
 				glowEnd = 0.0f;

@@ -336,14 +336,14 @@ public class MapMenuController : MonoBehaviour
 			// The two smaller rewards are fixed percentages of levelReward, and the first-place
 			// reward takes what is left, so the three always add up to levelReward. Example: 1000
 			// with 0.2 and 0.3 gives 500/300/200.
-			int firstPlace = (int)(_levelObject.levelReward * PlayerPrefsManager.percentageThirdPlace);
+			int thirdPlace = (int)(_levelObject.levelReward * PlayerPrefsManager.percentageThirdPlace);
 			int secondPlace = (int)(_levelObject.levelReward * PlayerPrefsManager.percentageSecondPlace);
-			int firstTimePlace = _levelObject.levelReward - firstPlace - secondPlace;
+			int firstPlace = _levelObject.levelReward - thirdPlace - secondPlace;
 			
 			sceneTransitionOptions.levelReward = new int[3];
-			sceneTransitionOptions.levelReward[0] = firstTimePlace;
+			sceneTransitionOptions.levelReward[0] = firstPlace;
 			sceneTransitionOptions.levelReward[1] = secondPlace;
-			sceneTransitionOptions.levelReward[2] = firstPlace;
+			sceneTransitionOptions.levelReward[2] = thirdPlace;
 			
 			// Each star already earned zeroes the matching placement reward, starting from the
 			// lowest place. With 3 stars nothing is paid.

@@ -105,16 +105,16 @@ public class MoreGamesRetriever : MonoBehaviour {
 	}
 	private void CreateOfferWall() {
 		loadingContainer.SetActive(false);
-		RectTransform auxiliarSize = prefabOffer.GetComponent<RectTransform>();
+		RectTransform prefabRect = prefabOffer.GetComponent<RectTransform>();
 		for (int i=0; i<iconList.Count; i++) {
 			GameObject temp = Instantiate(prefabOffer);
 			OfferScript offerScript = temp.GetComponent<OfferScript>();
 			offerScript.FeedData(iconList[i], titleList[i], descriptionList[i], idList[i]);
 			temp.transform.SetParent(parentBin);
 			RectTransform tempRect = temp.GetComponent<RectTransform>();
-			tempRect.localScale = auxiliarSize.localScale;
-			tempRect.sizeDelta = auxiliarSize.sizeDelta;
-			tempRect.right = auxiliarSize.right;
+			tempRect.localScale = prefabRect.localScale;
+			tempRect.sizeDelta = prefabRect.sizeDelta;
+			tempRect.right = prefabRect.right;
 			Vector2 myPosition = new Vector2(0, i * (-tempRect.rect.height - verticalDistanceOffers));
 			tempRect.anchoredPosition = myPosition;
 			offersTransform.Add(tempRect);

@@ -39,7 +39,7 @@ public class PaintObjectScript : MonoBehaviour
 	private Button buttonColorBuyButton;
 	private RectTransform buttonColorBuyRect;
 	private Vector3 buttonColorBuySize;
-	private bool buttonBuyPartIncrement = false;
+	private bool buttonColorBuyIncrement = false;
 
 	private bool enoughMoney = false;
 	
@@ -101,14 +101,14 @@ public class PaintObjectScript : MonoBehaviour
 			
 			if(testValue >= 1.05f)
 			{
-				buttonBuyPartIncrement = false;
+				buttonColorBuyIncrement = false;
 			}
 			else if(testValue <= 1f)
 			{
-				buttonBuyPartIncrement = true;
+				buttonColorBuyIncrement = true;
 			}
 			
-			if(buttonBuyPartIncrement)
+			if(buttonColorBuyIncrement)
 			{
 				testValue += 0.1f * Time.deltaTime;
 			}

@@ -29,13 +29,13 @@ public class PribevoEngine : MonoBehaviour {
 	public bool enableAnalytics = false;
 
 	private void Awake() {
-		List<GameObject> objFirst = new List<GameObject>();
+		List<GameObject> engineObjects = new List<GameObject>();
 		foreach (GameObject a in FindObjectsOfType(typeof(GameObject))) {
 			if (a.name == "PribevoEngine") {
-				objFirst.Add(a);
+				engineObjects.Add(a);
 			}
 		}
-		if (objFirst.Count > 1) {
+		if (engineObjects.Count > 1) {
 			Destroy(gameObject);
 		} else {
 			DontDestroyOnLoad(gameObject);

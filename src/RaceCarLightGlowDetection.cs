@@ -94,15 +94,15 @@ public class RaceCarLightGlowDetection : MonoBehaviour
 		}
 
 		if(foundCamera){ 
-			bool cameraBehindCar = true;
+			bool lightHidden = true;
 
 			// check if the camera can see the light: back lights when the camera is behind the car, front lights unless the camera is well ahead of it
 			if ((isBackLight && myTransform.position.z > referenceCameraPosition.z) ||
 			    (!isBackLight && myTransform.position.z + 5 < referenceCameraPosition.z)) {
-				cameraBehindCar = false;
+				lightHidden = false;
 			}
 
-			if(cameraBehindCar){
+			if(lightHidden){
 				// light is not visible from the camera, so turn the glow off
 
 				glowMaterial.SetFloat ("_MKGlowPower", 0);

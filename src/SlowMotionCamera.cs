@@ -77,8 +77,8 @@ public class SlowMotionCamera : MonoBehaviour {
 				this.gameObject.transform.position = this.cameraMain.transform.position;
 				this.gameObject.transform.rotation = this.cameraMain.transform.rotation;
 				
-				Camera myCam = this.cameraMain.GetComponent<Camera>();
-				myCam.enabled = false;
+				Camera mainCamera = this.cameraMain.GetComponent<Camera>();
+				mainCamera.enabled = false;
 				this.myCamera.enabled = true;
 				int randSlowmo;
 				// With no hit transform, only the two player-centred shots (0 or 1) can be picked,
@@ -128,8 +128,8 @@ public class SlowMotionCamera : MonoBehaviour {
 		Time.timeScale = 1;
 
 		this.myCamera.enabled = false;
-		Camera myCam = this.cameraMain.GetComponent<Camera>();
-		myCam.enabled = true;
+		Camera mainCamera = this.cameraMain.GetComponent<Camera>();
+		mainCamera.enabled = true;
 		
 		// Cleared last, so Update stops re-aiming and a new slow motion may start only after the
 		// cameras are restored.

@@ -8,11 +8,11 @@ public class SplashScreen : MonoBehaviour {
 
 	void Awake()
 	{
-		bool showAd = true;
+		bool isFirstRun = true;
 		// The key is written only on the first run, so every later run takes this branch.
 		if(PlayerPrefs.HasKey("loadedForFirstTime"))
 		{
-			showAd = false;
+			isFirstRun = false;
 		}
 		else
 		{
@@ -26,7 +26,7 @@ public class SplashScreen : MonoBehaviour {
 			PlayerPrefs.Save();
 		}
 
-		if(showAd)
+		if(isFirstRun)
 		{
 			adText.SetActive(false);
 		}

@@ -581,7 +581,7 @@ public class TrafficCarBehaviour : MonoBehaviour {
 			if (rayMiddle.collider.gameObject.tag == "trafficCar" || rayMiddle.collider.gameObject.tag == "Player") {
 
 				//reset vars
-				bool hasPlayerInFormt = false;
+				bool hasPlayerInFront = false;
 				bool hasTrafficCarInFront = true;
 				bool hasBreakLightsOn = false;
 				
@@ -595,7 +595,7 @@ public class TrafficCarBehaviour : MonoBehaviour {
 				if (rayMiddle.collider.gameObject.tag == "trafficCar") {
 
 					TrafficCarBehaviour nextTrafficCar = rayMiddle.collider.gameObject.GetComponent<TrafficCarBehaviour>();
-					hasPlayerInFormt = false;
+					hasPlayerInFront = false;
 
                     if (nextTrafficCar != null) {
 
@@ -620,11 +620,11 @@ public class TrafficCarBehaviour : MonoBehaviour {
                         hasBreakLightsOn = false;
                     }
 				} else if (rayMiddle.collider.gameObject.tag == "Player") {
-					hasPlayerInFormt = true;
+					hasPlayerInFront = true;
 				}
 				
 				//Reduce speed if distance < distanceKeepSafe
-				if (hasPlayerInFormt) {
+				if (hasPlayerInFront) {
 					
 					isBreakingEmergency = true;
 					isBreaking = false;
