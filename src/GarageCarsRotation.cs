@@ -62,7 +62,7 @@ public class GarageCarsRotation : MonoBehaviour {
 				Vector2 touchDeltaMove = Input.GetTouch (0).deltaPosition;
 
 				//CAR ROTATION
-				actualCarRotationX -= (float)touchDeltaMove.x * touchSpeedMultiplierX;
+				actualCarRotationX -= touchDeltaMove.x * touchSpeedMultiplierX;
 				if (actualCarRotationX > maxCarRotationSpeed) {
 					actualCarRotationX = maxCarRotationSpeed;
 				} else if (actualCarRotationX < -maxCarRotationSpeed) {
@@ -71,14 +71,14 @@ public class GarageCarsRotation : MonoBehaviour {
 
 
 				//CAMERA ROTATION
-				actualCameraRotationY -= (float)touchDeltaMove.y * touchSpeedCameraMultiplierY;
+				actualCameraRotationY -= touchDeltaMove.y * touchSpeedCameraMultiplierY;
 				if (actualCameraRotationY > maxCameraRotationSpeedY) {
 					actualCameraRotationY = maxCameraRotationSpeedY;
 				} else if (actualCameraRotationY < -maxCameraRotationSpeedY) {
 					actualCameraRotationY = -maxCameraRotationSpeedY;
 				}
 
-				actualCameraRotationX += (float)touchDeltaMove.x * touchSpeedCameraMultiplierX;
+				actualCameraRotationX += touchDeltaMove.x * touchSpeedCameraMultiplierX;
 				if (actualCameraRotationX > maxCameraRotationSpeedX) {
 					actualCameraRotationX = maxCameraRotationSpeedX;
 				} else if (actualCameraRotationX < -maxCameraRotationSpeedX) {

@@ -44,7 +44,7 @@ public class MapMenuInputScript : MonoBehaviour
 	{
 		// 21.18747 is the spacing per level along z, and 10 is an extra offset. Example: level 2
 		// gives 40 - 42.37494 - 10 = -12.37494.
-		float startingPosition = startZPosition - ((float)PlayerPrefsManager.PlayerLevelIndex * 21.18747f) - 10f;
+		float startingPosition = startZPosition - (PlayerPrefsManager.PlayerLevelIndex * 21.18747f) - 10f;
 
 		if (MapMenuController.comingFromRace) {
 						// After a win the camera moves on to the next level. The < 111 check keeps

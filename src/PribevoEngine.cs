@@ -53,8 +53,7 @@ public class PribevoEngine : MonoBehaviour {
 			} else {
 				facebookLoginAtStart = false;
 			}
-			int tempInt = PlayerPrefs.GetInt("PribevoEngine_Rated", 0);
-			if (tempInt == 0) {
+			if (PlayerPrefs.GetInt("PribevoEngine_Rated", 0) == 0) {
 				RatedApp = false;
 			} else {
 				RatedApp = true;
@@ -89,9 +88,7 @@ public class PribevoEngine : MonoBehaviour {
 		pribevoEngineAds.ShowVideoReward(_flowPosition);
 	}
 	public bool CheckVideoRewardAvailable() {
-		bool isVideoAvailable = false;
-		isVideoAvailable = pribevoEngineAds.CheckVideoRewardAvailable();
-		return isVideoAvailable;
+		return pribevoEngineAds.CheckVideoRewardAvailable();
 	}
 	public bool VideoRewardFinished() {
 		bool hasFinished = false;

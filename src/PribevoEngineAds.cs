@@ -647,8 +647,7 @@ public class StartAppProvider {
 	}
 
 	public bool CheckReady(){
-		bool _return = isStartAppReady;
-		return _return;
+		return isStartAppReady;
 	}
 
 	public void ShowInterstitial(AnalyticsAdPosition _position){

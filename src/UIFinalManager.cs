@@ -774,7 +774,7 @@ public class UIFinalManager : MonoBehaviour
 						// Pays 70% of the tier's starting amount per second, so a tier empties in
 						// about 1.4 s. At least 1 is paid per frame and never more than what
 						// remains.
-						float iToAdd = ((float)prizesCounterInitial[2] * moneyStep) * Time.deltaTime;
+						float iToAdd = (prizesCounterInitial[2] * moneyStep) * Time.deltaTime;
 						int iToAddInt = (int)iToAdd;
 						if (prizesCounter[2] < iToAddInt) iToAddInt = prizesCounter[2];
 						if (iToAddInt < 1) iToAddInt = 1;
@@ -787,7 +787,7 @@ public class UIFinalManager : MonoBehaviour
 					}
 					else if (starAnimated[1] && prizesCounter[1] > 0)
 					{
-						float iToAdd = ((float)prizesCounterInitial[1] * moneyStep) * Time.deltaTime;
+						float iToAdd = (prizesCounterInitial[1] * moneyStep) * Time.deltaTime;
 						int iToAddInt = (int)iToAdd;
 						if (prizesCounter[1] < iToAddInt) iToAddInt = prizesCounter[1];
 						if (iToAddInt < 1) iToAddInt = 1;
@@ -799,7 +799,7 @@ public class UIFinalManager : MonoBehaviour
 					}
 					else if (starAnimated[0] && prizesCounter[0] > 0)
 					{
-						float iToAdd = ((float)prizesCounterInitial[0] * moneyStep) * Time.deltaTime;
+						float iToAdd = (prizesCounterInitial[0] * moneyStep) * Time.deltaTime;
 						int iToAddInt = (int)iToAdd;
 						if (prizesCounter[0] < iToAddInt) iToAddInt = prizesCounter[0];
 						if (iToAddInt < 1) iToAddInt = 1;
@@ -832,7 +832,7 @@ public class UIFinalManager : MonoBehaviour
 					{
 						// Here the rate is divided by moneyStep, so the boss prize empties in
 						// about 0.7 s.
-						float iToAdd = ((float)prizesCounterInitial[0] / moneyStep) * Time.deltaTime;
+						float iToAdd = (prizesCounterInitial[0] / moneyStep) * Time.deltaTime;
 						int iToAddInt = (int)iToAdd;
 						if (prizesCounter[0] < iToAddInt) iToAddInt = prizesCounter[0];
 						if (iToAddInt < 1) iToAddInt = 1;
