@@ -12,7 +12,7 @@ public class CanvasFuelBehaviour : MonoBehaviour {
 	// MARK: - Changeable Variables
 	public GameObject prefabCanvasVideoForFuel;
 	public Text fuelTimeLeft;
-	public GameObject[] fuelArray = new GameObject[6];
+	public GameObject[] fuelArray = new GameObject[TimeStampManager.FuelMax];
 	public Button buttonGas;
 
 	//Private Variables

@@ -772,11 +772,11 @@ public class GarageScript : MonoBehaviour
     {
         bool isAnyCarMaxUpgraded = false;
 
-        // Checks exactly 12 cars and a maximum of 3 per stat. Each StatsCars upgrade array must
+        // Checks exactly 12 cars and a maximum of upgradeMaxTimes per stat. Each StatsCars upgrade array must
         // hold at least 12 entries.
         for(int i = 0; i < 12; ++i){
             if(StatsCars.GetCarBought(i) == true){
-                if(StatsCars.UpgradeTimesAcceleration[i] == 3 && StatsCars.UpgradeTimesArmor[i] == 3 && StatsCars.UpgradeTimesSpeed[i] == 3 && StatsCars.UpgradeTimesNitro[i] == 3){
+                if(StatsCars.UpgradeTimesAcceleration[i] == StatsCars.upgradeMaxTimes && StatsCars.UpgradeTimesArmor[i] == StatsCars.upgradeMaxTimes && StatsCars.UpgradeTimesSpeed[i] == StatsCars.upgradeMaxTimes && StatsCars.UpgradeTimesNitro[i] == StatsCars.upgradeMaxTimes){
                     isAnyCarMaxUpgraded = true;
                     break;
                 }
